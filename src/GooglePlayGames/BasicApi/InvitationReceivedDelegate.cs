@@ -1,0 +1,11 @@
+/*
+ * Callback receiving an invitation and whether it should be accepted automatically.
+ */
+using GooglePlayGames.BasicApi.Multiplayer;
+
+namespace GooglePlayGames.BasicApi
+{
+
+
+	public delegate void InvitationReceivedDelegate(Invitation invitation, bool shouldAutoAccept);
+}

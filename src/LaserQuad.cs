@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class LaserQuad : MonoBehaviour 
+{
+    public Transform cameraTran;
+
+    void Start() 
+    {
+
+    }
+
+    void Update() 
+    {
+        cameraTran = Camera.main.transform;
+        transform.rotation = Quaternion.LookRotation( transform.position - Camera.main.transform.position );
+    }
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class PlayerMotor : MonoBehaviour {
+
+	void Start () {
+	
+	}
+
+	void Update () {
+	
+	}
+}

@@ -1,0 +1,42 @@
+/*
+ * Rotation controller that reads AcceDirection itself. acce1 calls InitializeMove up and acce2
+ * calls it down; any other value does nothing, and left and right are ignored.
+ */
+using UnityEngine;
+
+public class UpDownRotate : AbstractRotateControl
+{
+    public UpDownRotate(ControlHandler mb)
+    {
+        _ch = mb;
+    }
+
+    public override void Rotate()
+    {        
+        switch (_ch.AcceDirection)
+        {            
+            case AcceDirections.acce1: RotateUp(); break;
+            case AcceDirections.acce2: RotateDown(); break;
+        }
+    }
+
+    public override void RotateUp()
+    {
+        InitializeMove(Vector3.up);
+    }
+
+    public override void RotateDown()
+    {
+        InitializeMove(Vector3.down);
+    }
+	
+	public override void RotateLeft()
+	{
+		return;
+	}
+	
+	public override void RotateRight()
+	{
+		return;
+	}
+}
