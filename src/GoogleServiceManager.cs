@@ -126,7 +126,7 @@ public class GoogleServiceManager
     /// The local best score for levelName is updated only after the service confirms the report.
     /// afterPost may be null.
     /// </summary>
-    public void PostScore(int score, string leaderBoardId, string levelName, Action <bool> afterPost)
+    public void PostScore(int score, string leaderBoardId, string levelName, Action <bool> afterPost = null)
     {
         Social.ReportScore(score, leaderBoardId, (bool success) =>
         {

@@ -73,7 +73,7 @@ public class NormalMove : AbstractMoveControl
 				IStepperBehaviour newBeh = null;
 							
 				// Management of finding of next behaviour
-				Transform newStepper = Utils.RaycastForStepper(finalRay, headingDirection, out newBeh);
+				Transform newStepper = Utils.RaycastForStepper(finalRay, headingDirection, ref newBeh);
 							// Found new one
 				if(newStepper != null)
 				{

@@ -31,7 +31,7 @@ public class PlayerPrefsManager : MonoBehaviour {
         return PlayerPrefsManager.GetBool("controlsAccelometer", true);
     }
 
-    public static void SetSound (bool set, bool save) {
+    public static void SetSound (bool set, bool save = true) {
         PlayerPrefsManager.SetBool("sound", set);
 
         if (save) {

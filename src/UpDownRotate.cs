@@ -1,5 +1,5 @@
 /*
- * Rotation controller that reads AcceDirection itself. acce1 calls InitializeMove up and acce2
+ * Rotation controller that reads AcceDirection itself. up calls InitializeMove up and down
  * calls it down; any other value does nothing, and left and right are ignored.
  */
 using UnityEngine;
@@ -15,8 +15,8 @@ public class UpDownRotate : AbstractRotateControl
     {        
         switch (_ch.AcceDirection)
         {            
-            case AcceDirections.acce1: RotateUp(); break;
-            case AcceDirections.acce2: RotateDown(); break;
+            case AcceDirections.up: RotateUp(); break;
+            case AcceDirections.down: RotateDown(); break;
         }
     }
 

@@ -1,0 +1,17 @@
+// The start: does the engine player's part. It registers the build list, loads scene 0 and runs
+// the typed commands from standard input until quit or the end of input.
+using System;
+using UnityEngine;
+
+public static class Program
+{
+    public static void Main()
+    {
+        Player.Start();
+        string line;
+        while (!Engine.HasQuit && (line = Console.ReadLine()) != null)
+        {
+            Player.Run(line);
+        }
+    }
+}
