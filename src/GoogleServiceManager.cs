@@ -50,7 +50,7 @@ public class GoogleServiceManager
 
     /// <summary>
     /// Activates the platform when the local user id reads "0", then starts sign-in only if nobody
-    /// is signed in. When a user is already authenticated, afterAuthenticate is never called.
+    /// is signed in. When a user is already authenticated, afterAuthenticate is called with true.
     /// </summary>
     public void Authenticate(Action<bool> afterAuthenticate)
     {
@@ -68,6 +68,10 @@ public class GoogleServiceManager
             {
                 afterAuthenticate(success);
             });
+        }
+        else
+        {
+            afterAuthenticate(true);
         }
 
      }

@@ -78,11 +78,11 @@ public class UiAchiementsScript : MonoBehaviour
     /// </summary>
     private Dictionary<string, string> achiDescription = new Dictionary<string, string>
     {
-        {"CgkI2fq72pIZEAIQBw","Listen closely to the tutorial"},
-        {"CgkI2fq72pIZEAIQAw","Complete 10 levels"},
-        {"CgkI2fq72pIZEAIQBQ","Perform 2000 rotations"},
-        {"CgkI2fq72pIZEAIQBA","Complete all levels"},
-        {"CgkI2fq72pIZEAIQBg","Have 1 550 000 global score or below"}
+        {AchievementsManager.PracticeMakesPerfectId,"Listen closely to the tutorial"},
+        {AchievementsManager.HalfwayId,"Complete 10 levels"},
+        {AchievementsManager.RotationMasterId,"Perform 2000 rotations"},
+        {AchievementsManager.FinishId,"Complete all levels"},
+        {AchievementsManager.ScoreId,"Have 1 550 000 global score or below"}
     };
 
     private void Awake()
@@ -162,11 +162,11 @@ public class UiAchiementsScript : MonoBehaviour
         yield return null;
         Dictionary<string,Image> achiIdsImg = new Dictionary<string, Image>
         {
-            {"CgkI2fq72pIZEAIQBw",practiceAchiImg},
-            {"CgkI2fq72pIZEAIQAw",halfwayAchiImg},
-            {"CgkI2fq72pIZEAIQBQ",rotationAchiImg},
-            {"CgkI2fq72pIZEAIQBA",finishAchiImg},
-            {"CgkI2fq72pIZEAIQBg",scoreAchiImg},
+            {AchievementsManager.PracticeMakesPerfectId,practiceAchiImg},
+            {AchievementsManager.HalfwayId,halfwayAchiImg},
+            {AchievementsManager.RotationMasterId,rotationAchiImg},
+            {AchievementsManager.FinishId,finishAchiImg},
+            {AchievementsManager.ScoreId,scoreAchiImg},
         };
         // These run before the colouring loop, so an achievement unlocked by them is coloured in
         // this same pass.
@@ -178,6 +178,7 @@ public class UiAchiementsScript : MonoBehaviour
         {
             CheckIfAchievementUnlock(entry.Key,entry.Value);
         }
+        HideMessagePanel();
     }
 
     //method that only color the achievement image
@@ -232,11 +233,11 @@ public class UiAchiementsScript : MonoBehaviour
         yield return null;
         List<string> achiIds = new List<string>
         {
-            "CgkI2fq72pIZEAIQBw",// practice
-            "CgkI2fq72pIZEAIQAw",// halfway
-            "CgkI2fq72pIZEAIQBQ",//rotation
-            "CgkI2fq72pIZEAIQBA",//finish
-            "CgkI2fq72pIZEAIQBg"//score
+            AchievementsManager.PracticeMakesPerfectId,// practice
+            AchievementsManager.HalfwayId,// halfway
+            AchievementsManager.RotationMasterId,//rotation
+            AchievementsManager.FinishId,//finish
+            AchievementsManager.ScoreId//score
         };
         foreach (var achiId in achiIds)
         {
@@ -465,7 +466,7 @@ public class UiAchiementsScript : MonoBehaviour
         activeImg.gameObject.transform.localScale = new Vector3(1,1, 1);
         activeImg = practiceAchiImg;
         practiceAchiImg.gameObject.transform.localScale = scaleVector;
-        achiDescriptionText.text = achiDescription["CgkI2fq72pIZEAIQBw"];
+        achiDescriptionText.text = achiDescription[AchievementsManager.PracticeMakesPerfectId];
     }
     
     /// <summary>
@@ -480,7 +481,7 @@ public class UiAchiementsScript : MonoBehaviour
         activeImg.gameObject.transform.localScale = new Vector3(1,1, 1);
         activeImg = halfwayAchiImg;
         halfwayAchiImg.gameObject.transform.localScale = scaleVector;
-        achiDescriptionText.text = achiDescription["CgkI2fq72pIZEAIQAw"];
+        achiDescriptionText.text = achiDescription[AchievementsManager.HalfwayId];
     }
     
     /// <summary>
@@ -495,7 +496,7 @@ public class UiAchiementsScript : MonoBehaviour
         activeImg.gameObject.transform.localScale = new Vector3(1,1, 1);
         activeImg = rotationAchiImg;
         rotationAchiImg.gameObject.transform.localScale = scaleVector;
-        achiDescriptionText.text = achiDescription["CgkI2fq72pIZEAIQBQ"];
+        achiDescriptionText.text = achiDescription[AchievementsManager.RotationMasterId];
     }
     
     /// <summary>
@@ -510,7 +511,7 @@ public class UiAchiementsScript : MonoBehaviour
         activeImg.gameObject.transform.localScale = new Vector3(1,1, 1);
         activeImg = finishAchiImg;
         finishAchiImg.gameObject.transform.localScale = scaleVector;
-        achiDescriptionText.text = achiDescription["CgkI2fq72pIZEAIQBA"];
+        achiDescriptionText.text = achiDescription[AchievementsManager.FinishId];
     }
     
     /// <summary>
@@ -525,6 +526,6 @@ public class UiAchiementsScript : MonoBehaviour
         activeImg.gameObject.transform.localScale = new Vector3(1,1, 1);
         activeImg = scoreAchiImg;
         scoreAchiImg.gameObject.transform.localScale = scaleVector;
-        achiDescriptionText.text = achiDescription["CgkI2fq72pIZEAIQBg"];
+        achiDescriptionText.text = achiDescription[AchievementsManager.ScoreId];
     }
 }

@@ -308,11 +308,11 @@ public class UiRoundScript : MonoBehaviour {
 	/// AfterReportAchievements clears reportingAchi.
 	/// </summary>
 	IEnumerator<YieldInstruction> CheckReportAchi(){
-		List<string> achiIds = new List<string>() {"ACHIEVEMENT_ID_1",
-			"ACHIEVEMENT_ID_2",
-			"ACHIEVEMENT_ID_3",
-			"ACHIEVEMENT_ID_4",
-			"ACHIEVEMENT_ID_5"};
+		List<string> achiIds = new List<string>() {AchievementsManager.PracticeMakesPerfectId,
+			AchievementsManager.HalfwayId,
+			AchievementsManager.RotationMasterId,
+			AchievementsManager.FinishId,
+			AchievementsManager.ScoreId};
 		
 		foreach(string id in achiIds){
 			CheckIfAchievementReported(id);
@@ -360,7 +360,7 @@ public class UiRoundScript : MonoBehaviour {
 	
 	/// <summary>
 	/// For a signed-in user, shows the online section and posts the level's best score when
-	/// IfBetterScoreThanReported returns false and the level has a leaderboard name. Otherwise
+	/// IfBetterScoreThanReported returns true and the level has a leaderboard name. Otherwise
 	/// hides the section and offers the sign-in button.
 	/// </summary>
 	void CheckGooglePlaySection(){
@@ -368,7 +368,7 @@ public class UiRoundScript : MonoBehaviour {
 			googlePlaySection.SetActive(true);
 			
 			int newScoreVal = LevelManagement.Instance.CurrentLevelBestScore;
-			if(!SavesManager.IfBetterScoreThanReported(newScoreVal, LevelManagement.Instance.CurrentLevelName)){
+			if(SavesManager.IfBetterScoreThanReported(newScoreVal, LevelManagement.Instance.CurrentLevelName)){
 				string roundName = null;
 				if(Constants.RoundNameForLeaderboard.TryGetValue(LevelManagement.Instance.CurrentLevelName, out roundName)){
 					GoogleServiceManager.Instance.PostScore(newScoreVal, roundName, LevelManagement.Instance.CurrentLevelName);

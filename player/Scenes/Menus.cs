@@ -58,4 +58,24 @@ public static partial class Scenes
         kongregate.AddComponent<KongregateAPI>();
         menu.KongregateObjPrefab = Engine.MakePrefab(kongregate);
     }
+
+    private static void LevelSelect()
+    {
+        MenuAudio();
+    }
+
+    private static void LevelPreview()
+    {
+        MenuAudio();
+    }
+
+    private static void Achievements()
+    {
+        MenuAudio();
+    }
+
+    private static void Help()
+    {
+        MenuAudio();
+    }
 }

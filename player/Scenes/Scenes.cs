@@ -10,18 +10,14 @@ public static partial class Scenes
     public static void Register()
     {
         Engine.RegisterScene("0_main", MainMenu);
-        Engine.RegisterScene("0_levels", Empty);
-        Engine.RegisterScene("0_levelPreview", Empty);
-        Engine.RegisterScene("0_achievements", Empty);
-        Engine.RegisterScene("0_help", Empty);
+        Engine.RegisterScene("0_levels", LevelSelect);
+        Engine.RegisterScene("0_levelPreview", LevelPreview);
+        Engine.RegisterScene("0_achievements", Achievements);
+        Engine.RegisterScene("0_help", Help);
         for (int i = 1; i <= 20; i++)
         {
-            Engine.RegisterScene("1." + i, Empty);
+            Engine.RegisterScene("1." + i, Level);
         }
-    }
-
-    private static void Empty()
-    {
     }
 
     public static GameObject Obj(string name, GameObject parent = null, string tag = "Untagged")
