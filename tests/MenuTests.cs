@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class MenuTests
@@ -13,5 +14,186 @@ public class MenuTests
         Assert.NotNull(GameObject.Find("KongregateAPI(Clone)"));
         game.Run("call UiMenuScript QuitBtnClicked", "wait 1");
         Assert.True(Engine.HasQuit);
+    }
+
+    /// <summary>Gives the save that many cleared levels (1 modification in 1 s each, reported as 500).</summary>
+    private static SaveData Cleared(int levels)
+    {
+        SaveData save = SavesManager.Load();
+        for (int i = 1; i <= levels; i++)
+        {
+            save.MapDataList.Add(new MapData { name = "1." + i, modifications = 1, time = 1f, bestReportedScore = 500 });
+        }
+        return save;
+    }
+
+    [Fact]
+    public void OptionsAreSavedOnReturnAndShownInANewRun()
+    {
+        string prefs;
+        using (GameRun game = new GameRun())
+        {
+            prefs = game.PrefsFile;
+            UiMenuScript menu = Object.FindObjectOfType<UiMenuScript>();
+            menu.OptionsBtnClicked();
+            Assert.Equal("Checking internet connection...", menu.googlePlayOption.text);
+            string shown = game.Run("wait 0.1", "call UiMenuScript TutorialBtnClicked", "call UiMenuScript SoundBtnClicked", "show");
+            Assert.Contains("text GooglePlayOption: No internet connention", shown);
+            Assert.Contains("text ControlsOption: wsad", shown);
+            Assert.Contains("button MusicOptionBtn (not interactable)", shown);
+            Assert.Contains("Failed to login", game.Run("call UiMenuScript GooglePlayBtnClicked", "show"));
+            game.Run("click GooglePlatformMessageBtn", "call UiMenuScript ReturnOptionsBtnClicked");
+            Assert.Equal(0f, AudioListener.volume);
+        }
+        using GameRun again = new GameRun(prefs);
+        string options = again.Run("call UiMenuScript OptionsBtnClicked", "show");
+        Assert.Contains("text TutorialOption: Off", options);
+        Assert.Contains("text SoundOption: Off", options);
+        Assert.Contains("text MusicOptionBtnText: On", options);
+        Assert.Equal(0f, AudioListener.volume);
+    }
+
+    [Fact]
+    public void OptionsSignInAndSignOffGooglePlay()
+    {
+        using GameRun game = new GameRun(playGamesUser: "ann");
+        string shown = game.Run("call UiMenuScript OptionsBtnClicked", "call UiMenuScript GooglePlayBtnClicked", "show");
+        Assert.Contains("text GooglePlayOption: Sign off", shown);
+        Assert.True(Social.localUser.authenticated);
+        Assert.Contains("text GooglePlayOption: Sign in", game.Run("call UiMenuScript GooglePlayBtnClicked", "show"));
+        Assert.False(Social.localUser.authenticated);
+    }
+
+    [Fact]
+    public void SoundIconFlipsTheSavedSoundTheVolumeAndTheIcon()
+    {
+        using GameRun game = new GameRun();
+        UiSoundButtonScript icon = Object.FindObjectOfType<UiSoundButtonScript>();
+        game.Run("wait 0.1", "click SoundIcon");
+        Assert.Equal((0, 0f, icon.SoundOff), (PlayerPrefs.GetInt("sound"), AudioListener.volume, icon.SoundImg.sprite));
+        game.Run("click SoundIcon");
+        Assert.Equal((1, 1f, icon.SoundOn), (PlayerPrefs.GetInt("sound"), AudioListener.volume, icon.SoundImg.sprite));
+    }
+
+    [Fact]
+    public void LevelSelectOnANewSaveOpensOnlyTheFirstLevel()
+    {
+        using GameRun game = new GameRun();
+        string shown = game.Run("call UiMenuScript PlayBtnClicked", "wait 0.5", "show");
+        Assert.Contains("button Level2 (not interactable)", shown);
+        Assert.DoesNotContain("button Level1 (", shown);
+        Assert.DoesNotContain("button BackBtn", shown);
+        Assert.True(GameObject.Find("Level1").GetComponent<Image>().color.r < 1f);
+        Assert.Contains("no active button Level2", game.Run("click Level2"));
+        shown = game.Run("click NextBtn", "show");
+        Assert.Contains("button Level11 (not interactable)", shown);
+        Assert.DoesNotContain("button NextBtn", shown);
+        shown = game.Run("click BackBtn", "click Level1", "wait 0.5", "show");
+        Assert.Contains("scene: 0_levelPreview", shown);
+        Assert.Contains("text RoundNameText: ROUND 1", shown);
+        Assert.Contains("text BestScoreText: -", shown);
+    }
+
+    [Fact]
+    public void LevelSelectWithAllClearedOpensTheLastPanelAndDebugHandlersReset()
+    {
+        using GameRun game = new GameRun();
+        SaveData save = Cleared(20);
+        save.AchiUnlocked.Add(AchievementsManager.HalfwayId);
+        string shown = game.Run("call UiMenuScript PlayBtnClicked", "wait 0.5", "show");
+        Assert.Contains("button Level20\n", shown.Replace("\r", ""));
+        Assert.Contains("button BackBtn", shown);
+        Assert.DoesNotContain("button NextBtn", shown);
+        game.Run("call UiLevelsScript ResetAchievementsClick", "call UiLevelsScript ResetBestScoreReported");
+        Assert.Empty(save.AchiUnlocked);
+        Assert.All(save.MapDataList, m => Assert.Equal(0f, m.bestReportedScore));
+        game.Run("call UiLevelsScript DeleteSavesClick");
+        Assert.False(PlayerPrefs.HasKey("androidSteppers"));
+        Assert.Contains("scene: 0_main", game.Run("call UiLevelsScript ReturnBtnClicked", "wait 0.5", "show"));
+    }
+
+    [Fact]
+    public void PreviewFailedSignInGoAndReturn()
+    {
+        using GameRun game = new GameRun();
+        game.Run("call UiMenuScript PlayBtnClicked", "wait 0.5", "click Level1", "wait 0.5");
+        string shown = game.Run("call UiPreviewScript GooglePlayBtnClicked", "show");
+        Assert.Contains("text MessageText: Sign in failed", shown);
+        Assert.Contains("button OkBtn", shown);
+        Assert.Contains("button SignInBtn", game.Run("call UiPreviewScript OkBtnClicked", "show"));
+        Assert.Contains("scene: 0_levels", game.Run("call UiPreviewScript ReturnBtnClicked", "wait 0.5", "show"));
+        game.Run("click Level1", "wait 0.5");
+        Assert.Contains("text LoadingText: Loading...", game.Run("call UiPreviewScript GoBtnClicked", "show"));
+        game.Run("wait 0.5");
+        Assert.Equal("1.1", Application.loadedLevelName);
+    }
+
+    [Fact]
+    public void PreviewSignInShowsTheSectionAndPostsABetterScore()
+    {
+        using GameRun game = new GameRun(playGamesUser: "ann");
+        SavesManager.Load().MapDataList.Add(new MapData { name = "1.1", modifications = 2, time = 3.5f });
+        string shown = game.Run("call UiMenuScript PlayBtnClicked", "wait 0.5", "click Level1", "wait 0.5",
+            "call UiPreviewScript GooglePlayBtnClicked", "show");
+        Assert.Contains("text BestScoreText: 2350", shown);
+        Assert.Contains("button LeaderboardBtn", shown);
+        Assert.DoesNotContain("button SignInBtn", shown);
+        Assert.Equal(2350f, SavesManager.Load().MapDataList[0].bestReportedScore);
+        Assert.Contains("leaderboard LEADERBOARD_ID_1_1: 2350", game.Run("call UiPreviewScript ShowLeaderboardBtnClicked"));
+    }
+
+    [Fact]
+    public void HelpPagesWrapAndSkipTheMobilePanel()
+    {
+        using GameRun game = new GameRun();
+        Assert.Contains("text PanelControlsText", game.Run("call UiMenuScript HelpBtnClicked", "wait 0.5", "show"));
+        Assert.Contains("text PanelHazardsText", game.Run("click BackBtn", "show"));
+        string shown = game.Run("click NextBtn", "click NextBtn", "show");
+        Assert.Contains("text PanelSteppersText", shown);
+        Assert.DoesNotContain("Mobile", shown + game.Run("click NextBtn", "click NextBtn", "show"));
+        Assert.Contains("scene: 0_main", game.Run("call UiHelpScript ReturnBtnClicked", "wait 0.5", "show"));
+    }
+
+    [Fact]
+    public void AchievementsShowProgressDescriptionsPanelsAndAFailedSignIn()
+    {
+        using GameRun game = new GameRun();
+        string shown = game.Run("call UiMenuScript AchiBtnClicked", "wait 0.5", "call UiAchiementsScript AchiHalfwayClicked", "show");
+        Assert.Contains("text TotalScoreText: COMPLETED\\nLEVELS\\n0 / 20", shown);
+        Assert.Contains("text TotalRotationText: TOTAL\\nROTATIONS\\n0", shown);
+        Assert.Contains("text TotalTimeText: TOTAL\\nTIME\\n0 s", shown);
+        Assert.Contains("text AchiDescriptionText: Complete 10 levels", shown);
+        Assert.Equal(0.8f, GameObject.Find("HalfwayAchi").transform.localScale.x, 3);
+        shown = game.Run("call UiAchiementsScript ToggleGooglePlaySection", "call UiAchiementsScript GooglePlayBtnClicked", "wait 0.1", "show");
+        Assert.True(Object.FindObjectOfType<UiAchiementsScript>().GooglePlayToggleOutlineEffect.enabled);
+        Assert.DoesNotContain("TotalScoreText", shown);
+        Assert.Contains("text MessageText: Sign in failed", shown);
+        Assert.DoesNotContain("button ReturnBtn", shown);
+        shown = game.Run("call UiAchiementsScript OkBtnClicked", "show");
+        Assert.Contains("button SignInBtn", shown);
+        Assert.Contains("button ReturnBtn", shown);
+        Assert.Contains("scene: 0_main", game.Run("call UiAchiementsScript ReturnBtnClicked", "wait 0.5", "show"));
+    }
+
+    [Fact]
+    public void AchievementsWithAllClearedShowTheScoreAndReportOnSignIn()
+    {
+        using GameRun game = new GameRun(playGamesUser: "ann");
+        SaveData save = Cleared(20);
+        save.TotalRotationCount = 2500;
+        save.TotalTimeInGame = 125f;
+        save.AchiUnlocked.Add(AchievementsManager.PracticeMakesPerfectId);
+        string shown = game.Run("call UiMenuScript AchiBtnClicked", "wait 0.5", "show");
+        Assert.Contains("TOTAL\\nSCORE\\n22000", shown);
+        Assert.Contains("ROTATIONS\\n2500", shown);
+        Assert.Contains("TIME\\n2 m, 5 s", shown);
+        Assert.True(GameObject.Find("ScoreAchi").GetComponent<Image>().color.g >= 1f);
+        game.Run("call UiAchiementsScript ToggleGooglePlaySection", "call UiAchiementsScript GooglePlayBtnClicked", "wait 0.2");
+        Assert.Equal(5, GooglePlayGames.PlayGamesPlatform.Instance.ReportedProgress.Count);
+        Assert.Equal(5, save.AchiReported.Count);
+        Assert.Equal(22000, save.BestOverallScoreReported);
+        shown = game.Run("call UiAchiementsScript ShowGlobalLeaderboardBtnClicked", "show");
+        Assert.Contains("leaderboard LEADERBOARD_ID_GLOBAL: 22000", shown);
+        Assert.Contains("button ShowAchievementsBtn", shown);
     }
 }

@@ -1,4 +1,5 @@
 // The menu scenes, built with the objects, names and fields their scripts read.
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -59,23 +60,156 @@ public static partial class Scenes
         menu.KongregateObjPrefab = Engine.MakePrefab(kongregate);
     }
 
+    /// <summary>A blank sprite: art is not rebuilt.</summary>
+    private static Sprite BlankSprite(string name)
+    {
+        Sprite sprite = new Sprite();
+        sprite.name = name;
+        return sprite;
+    }
+
+    private static List<Sprite> SpritePerLevel(string prefix)
+    {
+        List<Sprite> sprites = new List<Sprite>();
+        for (int i = 1; i <= 20; i++)
+        {
+            sprites.Add(BlankSprite(prefix + i));
+        }
+        return sprites;
+    }
+
     private static void LevelSelect()
     {
         MenuAudio();
+
+        GameObject canvas = Obj("Canvas");
+        UiLevelsScript levels = canvas.AddComponent<UiLevelsScript>();
+        levels.uiCanvas = Obj("UiCanvas", canvas);
+        GameObject panels = Obj("Panels", levels.uiCanvas);
+        levels.Panels = new List<GameObject>();
+        for (int p = 0; p < 2; p++)
+        {
+            GameObject panel = Obj("Panel" + (p + 1), panels);
+            levels.Panels.Add(panel);
+            for (int i = 1; i <= 10; i++)
+            {
+                Button level = Button("Level" + (p * 10 + i), panel);
+                Add<Image>("Letter", level.gameObject);
+            }
+        }
+        levels.AvaLetters = SpritePerLevel("AvaLetter");
+        levels.AvaFrame = BlankSprite("AvaFrame");
+        levels.BackBtn = Button("BackBtn", levels.uiCanvas, "<");
+        levels.NextBtn = Button("NextBtn", levels.uiCanvas, ">");
+        Button("ReturnBtn", levels.uiCanvas, "Return");
+        levels.canvasTest = Obj("CanvasTest", levels.uiCanvas);
+        Button("DeleteSavesBtn", levels.canvasTest, "Delete saves");
+        Button("ResetAchievementsBtn", levels.canvasTest, "Reset achievements");
+        Button("ResetBestScoreReportedBtn", levels.canvasTest, "Reset reported scores");
+        levels.pleaseWaitText = Text("PleaseWaitText", canvas, "Please wait...").gameObject;
     }
 
     private static void LevelPreview()
     {
         MenuAudio();
+
+        GameObject canvas = Obj("Canvas");
+        UiPreviewScript preview = canvas.AddComponent<UiPreviewScript>();
+        preview.imagesPreview = SpritePerLevel("Preview");
+        preview.canvasElements = Obj("CanvasElements", canvas);
+        GameObject elements = preview.canvasElements;
+        preview.roundNameText = Text("RoundNameText", elements, "ROUND {0}");
+        Text("BestScoreLabel", elements, "Best score");
+        preview.bestScoreText = Text("BestScoreText", elements);
+        preview.previewImage = Add<Image>("PreviewImage", elements);
+        preview.goBackSection = Obj("GoBackSection", elements);
+        preview.StartBtn = Button("GoBtn", preview.goBackSection, "Go").gameObject;
+        preview.ReturnBtn = Button("ReturnBtn", preview.goBackSection, "Return").gameObject;
+        preview.signInBtn = Button("SignInBtn", elements, "Sign in").gameObject;
+        preview.googlePlaySection = Inactive(Obj("GooglePlaySection", elements));
+        Button("LeaderboardBtn", preview.googlePlaySection, "Leaderboard");
+        preview.infoSection = Obj("InfoSection", elements);
+        preview.messageText = Text("MessageText", preview.infoSection);
+        preview.okBtn = Button("OkBtn", preview.infoSection, "OK").gameObject;
+        preview.internetConnectionSection = Inactive(Obj("InternetConnectionSection", elements));
+        preview.internetConnectionText = Text("InternetConnectionText", preview.internetConnectionSection, "Checking internet connection...");
+        preview.waitingText = Inactive(Text("WaitingText", canvas, "Please wait...").gameObject);
+        preview.LoadingCanvas = Inactive(Obj("LoadingCanvas", canvas));
+        Text("LoadingText", preview.LoadingCanvas, "Loading...");
     }
 
     private static void Achievements()
     {
         MenuAudio();
+
+        GameObject canvas = Obj("Canvas");
+        UiAchiementsScript achi = canvas.AddComponent<UiAchiementsScript>();
+        achi.canvasElements = Obj("CanvasElements", canvas);
+        GameObject elements = achi.canvasElements;
+
+        achi.StatsAchiPanel = Obj("StatsAchiPanel", elements);
+        achi.totalScoreText = Text("TotalScoreText", achi.StatsAchiPanel);
+        achi.totalRotationText = Text("TotalRotationText", achi.StatsAchiPanel, "TOTAL\nROTATIONS\n{0}");
+        achi.totalTimeText = Text("TotalTimeText", achi.StatsAchiPanel, "TOTAL\nTIME\n{0}");
+        Color locked = new Color(0.3f, 0.3f, 0.3f);
+        achi.practiceAchiImg = AchievementImage("PracticeAchi", achi.StatsAchiPanel, locked);
+        achi.halfwayAchiImg = AchievementImage("HalfwayAchi", achi.StatsAchiPanel, locked);
+        achi.rotationAchiImg = AchievementImage("RotationAchi", achi.StatsAchiPanel, locked);
+        achi.finishAchiImg = AchievementImage("FinishAchi", achi.StatsAchiPanel, locked);
+        achi.scoreAchiImg = AchievementImage("ScoreAchi", achi.StatsAchiPanel, locked);
+        achi.achiDescriptionText = Text("AchiDescriptionText", achi.StatsAchiPanel);
+
+        achi.GooglePlayPanel = Obj("GooglePlayPanel", elements);
+        achi.signInBtn = Button("SignInBtn", achi.GooglePlayPanel, "Sign in").gameObject;
+        achi.googlePlaySection = Obj("GooglePlaySection", achi.GooglePlayPanel);
+        Button("ShowAchievementsBtn", achi.googlePlaySection, "Achievements");
+        Button("ShowLeaderboardsBtn", achi.googlePlaySection, "Leaderboards");
+        Button("ShowGlobalLeaderboardBtn", achi.googlePlaySection, "Global leaderboard");
+        achi.internetConnectionSection = Obj("InternetConnectionSection", achi.GooglePlayPanel);
+        achi.internetConnectionText = Text("InternetConnectionText", achi.internetConnectionSection, "Checking internet connection...");
+
+        Button toggle = Button("GooglePlayToggleBtn", elements, "Google Play");
+        achi.GooglePlayToggleOutlineEffect = toggle.gameObject.AddComponent<Outline>();
+        achi.GooglePlayToggleOutlineEffect.enabled = false;
+        achi.infoSection = Obj("InfoSection", elements);
+        achi.messageText = Text("MessageText", achi.infoSection);
+        achi.okBtn = Button("OkBtn", achi.infoSection, "OK").gameObject;
+        achi.returnBtnObj = Button("ReturnBtn", elements, "Return").gameObject;
+        achi.waitingText = Inactive(Text("WaitingText", canvas, "Please wait...").gameObject);
+    }
+
+    /// <summary>An achievement's button, whose image is grey until the achievement is unlocked.</summary>
+    private static Image AchievementImage(string name, GameObject parent, Color locked)
+    {
+        Image image = Button(name, parent).GetComponent<Image>();
+        image.color = locked;
+        return image;
     }
 
     private static void Help()
     {
         MenuAudio();
+
+        GameObject canvas = Obj("Canvas");
+        UiHelpScript help = canvas.AddComponent<UiHelpScript>();
+        help.uiCanvas = Obj("UiCanvas", canvas);
+        help.Panels = new List<GameObject>
+        {
+            HelpPanel("PanelControls", help.uiCanvas, "Arrows walk; W, S, A, D turn the tile; F turns the camera"),
+            Inactive(HelpPanel("PanelControlsMobile", help.uiCanvas, "Swipe to walk; tilt to turn the tile; double tap turns the camera")),
+            HelpPanel("PanelSteppers", help.uiCanvas, "Some tiles turn one way only, slide, lift you or do not turn"),
+            HelpPanel("PanelHazards", help.uiCanvas, "Avoid spikes, lasers, cannons and mines; reach the finish")
+        };
+        help.BackBtn = Button("BackBtn", help.uiCanvas, "<");
+        help.NextBtn = Button("NextBtn", help.uiCanvas, ">");
+        Button("ReturnBtn", help.uiCanvas, "Return");
+        help.pleaseWaitText = Text("PleaseWaitText", canvas, "Please wait...").gameObject;
+    }
+
+    private static GameObject HelpPanel(string name, GameObject parent, string text)
+    {
+        GameObject panel = Obj(name, parent);
+        Text(name + "Text", panel, text);
+        return panel;
     }
 }
