@@ -141,7 +141,8 @@ public class AccelerometerHandler : MonoBehaviour
             else
                 ControlHandler.Instance.AcceDirection = AcceDirections.none;
             
-            CheckPCButtons();
+            if (ControlHandler.Instance.AcceDirection == AcceDirections.none)
+                CheckPCButtons();
             yield return null;
         }
     }
@@ -161,7 +162,8 @@ public class AccelerometerHandler : MonoBehaviour
             else
                 ControlHandler.Instance.AcceDirection = AcceDirections.none;
             
-            CheckPCButtons();
+            if (ControlHandler.Instance.AcceDirection == AcceDirections.none)
+                CheckPCButtons();
             yield return null;
         }
     }
