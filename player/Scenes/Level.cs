@@ -15,7 +15,8 @@
 // The path is x = 0 from the start to the finish; behind the start is the board's edge. The places
 // marked "." and the columns x <= -2 and x >= 2 are free for the hazards and the moving scenery
 // (the sliding steppers may move into (2, 1), (1, 2), (-2, 2), (-1, 1) and (-1, 3)); level 1.1's
-// tutorial objects go on the path.
+// tutorial objects go on the path (Tutorial.cs: trigger boxes above the tiles z = 1 to 4 and the
+// practice trigger above the start, so no hazard or bullet should cross x = 0).
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -97,6 +98,11 @@ public static partial class Scenes
         Fill(audio);
 
         RoundUi();
+        // Level 1.1's tutorial objects (Tutorial.cs), after the round's interface that they read
+        if (level == "1.1")
+        {
+            Tutorial();
+        }
 
         // The camera preview of levels 1.2 to 1.20 (1.1 has none)
         if (level != "1.1")

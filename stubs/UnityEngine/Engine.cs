@@ -551,6 +551,20 @@ namespace UnityEngine
             List<GameObject> built = created;
             created = null;
             Activated(built.Where(g => !g.isPrefab && g.activeInHierarchy).ToList());
+            // What an Awake destroyed goes before the first frame, so it gets no Start.
+            FlushDestroys();
+        }
+
+        private static void FlushDestroys()
+        {
+            foreach (var d in destroys.ToList())
+            {
+                if (Time.time >= d.at - 0.0001f)
+                {
+                    destroys.Remove(d);
+                    DestroyNow(d.obj);
+                }
+            }
         }
 
         private static List<MonoBehaviour> Live()
@@ -612,14 +626,7 @@ namespace UnityEngine
                     Step(c);
                 }
             }
-            foreach (var d in destroys.ToList())
-            {
-                if (Time.time >= d.at - 0.0001f)
-                {
-                    destroys.Remove(d);
-                    DestroyNow(d.obj);
-                }
-            }
+            FlushDestroys();
             if (pendingLoad >= 0)
             {
                 PerformLoad();
