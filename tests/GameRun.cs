@@ -17,6 +17,8 @@ public sealed class GameRun : IDisposable
         PrefsFile = prefsFile ?? Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".txt");
         Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", PrefsFile);
         Environment.SetEnvironmentVariable("PLAY_GAMES_USER", playGamesUser);
+        // The game's internet check names a fixed address: it goes to a closed port on this machine.
+        Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:9");
         Engine.Output = output;
         Player.Start();
     }
