@@ -56,6 +56,7 @@ public static partial class Scenes
         spikesCollider.size = new Vector3(0.8f, 0.4f, 0.8f);
         spikesCollider.isTrigger = true;
         spikes.AddComponent<KillPlayerOnTrigger>();
+        Hazards(board);
 
         // The player, its model and the main camera a little above and behind it
         GameObject player = Obj("Player", null, "Player");
