@@ -1,36 +1,17 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static GameRun;
 
 public class HazardTests
 {
-    private const string Up = "hold UpArrow 0.1", Left = "hold LeftArrow 0.1", Right = "hold RightArrow 0.1", Step = "wait 0.8";
-
-    /// <summary>A new run: the tutorial turned off, level 1 from the level select, stopped as soon
-    /// as the level has loaded (before its first frame).</summary>
-    private static GameRun Play()
-    {
-        GameRun game = new GameRun();
-        game.Run("call UiMenuScript OptionsBtnClicked", "call UiMenuScript TutorialBtnClicked", "call UiMenuScript ReturnOptionsBtnClicked",
-            "call UiMenuScript PlayBtnClicked", "wait 0.5", "click Level1", "wait 0.5", "call UiPreviewScript GoBtnClicked");
-        for (int i = 0; i < 100 && Application.loadedLevelName != "1.1"; i++)
-        {
-            game.Run("wait 0.02");
-        }
-        return game;
-    }
-
-    /// <summary>Walks up the path the given number of tiles, then takes the other steps.</summary>
-    private static string[] Walk(int up, params string[] then) =>
-        Enumerable.Repeat(new[] { Up, Step }, up).SelectMany(s => s).Concat(then).ToArray();
-
     /// <summary>Takes the steps, then waits for the results panel and shows the screen.</summary>
     private static string Dead(GameRun game, params string[] steps) => game.Run(steps.Append("wait 2.6").Append("show").ToArray());
 
     [Fact]
     public void TimedSpikesKillWhileUpThenSinkAndRiseOnTheirCycle()
     {
-        using GameRun game = Play();
+        using GameRun game = Level1();
         Transform spikes = GameObject.Find("TimedSpikes").transform;
         BoxCollider box = spikes.GetComponent<BoxCollider>();
         Assert.Contains("You are dead!", Dead(game, Right, Step, Right));
@@ -47,7 +28,7 @@ public class HazardTests
     [Fact]
     public void TheLaserEndsAtItsFirstHitSetsOffTheMineInItAndKillsInTheBeam()
     {
-        using GameRun game = Play();
+        using GameRun game = Level1();
         LineRenderer line = GameObject.Find("Laser").GetComponent<LineRenderer>();
         game.Run("wait 0.02");
         Assert.True(line.GetPosition(1) == new Vector3(3.15f, 0.25f, 3f));
@@ -55,19 +36,19 @@ public class HazardTests
         Assert.True(line.GetPosition(1) == new Vector3(1.6f, 0.25f, 3f));
         Transform quad = GameObject.Find("LaserQuad").transform;
         Assert.True(Vector3.Angle(quad.position - Camera.main.transform.position, quad.forward) < 0.1f);
-        Assert.Contains("You are dead!", Dead(game, Walk(3, Right, Step, Right)));
+        Assert.Contains("You are dead!", Dead(game, Walk(Up, 3, Right, Step, Right)));
     }
 
     [Fact]
     public void TheCannonsPooledBulletsDisableTheMineGrowThePoolAndKill()
     {
-        using GameRun game = Play();
+        using GameRun game = Level1();
         GameObject mine = GameObject.Find("CannonMine");
         int Bullets() => Engine.SceneObjects.Count(g => g.name == "Bullet(Clone)");
         game.Run("wait 0.8");
         Assert.False(mine.GetComponent<BoxCollider>().enabled || mine.GetComponent<MeshRenderer>().enabled);
         Assert.Equal(2, Bullets());
-        Assert.Contains("You are dead!", Dead(game, Walk(5, Right, Step, Right)));
+        Assert.Contains("You are dead!", Dead(game, Walk(Up, 5, Right, Step, Right)));
         Assert.Equal(3, Bullets());
         Assert.Equal(7, AudioSource.Played.Count(clip => clip == "cannonShot2"));
         Assert.Contains("bulletExplosion", AudioSource.Played);
@@ -76,8 +57,8 @@ public class HazardTests
     [Fact]
     public void AMineKillsOnTouchExplodesWithASoundByDistanceAndIsRemoved()
     {
-        using GameRun game = Play();
-        string shown = Dead(game, Walk(4, Right, Step, Right));
+        using GameRun game = Level1();
+        string shown = Dead(game, Walk(Up, 4, Right, Step, Right));
         Assert.Contains("You are dead!", shown);
         Assert.Contains("Detonator: explosion at (2.0, 0.2, 4.4)", shown);
         Assert.Equal(new[] { "mineFar", "mineFar", "mineNear" }, AudioSource.Played.Where(clip => clip.StartsWith("mine")));
@@ -87,8 +68,8 @@ public class HazardTests
     [Fact]
     public void ThePlatformMovesOnlyAfterThePreviewAndTurnsAtItsEnd()
     {
-        using GameRun game = Play();
-        game.Run(Walk(6, "wait 0.8", "call UiRoundScript NextBtnClicked", "wait 2"));
+        using GameRun game = Level1();
+        game.Run(Walk(Up, 6, Step, "call UiRoundScript NextBtnClicked", "wait 2"));
         Transform platform = GameObject.Find("MovingPlatform").transform;
         Assert.Equal(0f, platform.position.z);
         Assert.Same(Camera.main.transform, Object.FindObjectOfType<BoardManager>().ObjectDistChecking);
@@ -102,11 +83,11 @@ public class HazardTests
     [Fact]
     public void SceneryTurnsAndBobsAndTheRingsStepperTurnsToThePlayerAndBack()
     {
-        using GameRun game = Play();
+        using GameRun game = Level1();
         Transform rotator = GameObject.Find("Rotator").transform, smooth = GameObject.Find("SmoothRings").transform;
         Transform[] rings = GameObject.Find("RingsStepper").GetComponentsInChildren<Transform>().Skip(1).ToArray();
         Quaternion[] normal = { Quaternion.identity, Quaternion.Euler(90f, 0f, 0f), Quaternion.Euler(0f, 90f, 0f) };
-        game.Run(Walk(5, Left, Step));
+        game.Run(Walk(Up, 5, Left, Step));
         Assert.Contains("stepper RingsStepper", game.Run("show"));
         Assert.All(rings, ring => Assert.True(ring.localRotation == normal[1]));
         Assert.NotEqual(0f, rotator.eulerAngles.y);
@@ -119,7 +100,7 @@ public class HazardTests
     [Fact]
     public void BoardCheckingShowsNearObjectsFadesFartherOnesAndHidesTheFarthest()
     {
-        using GameRun game = Play();
+        using GameRun game = Level1();
         game.Run("wait 0.1");
         BoardManager board = Object.FindObjectOfType<BoardManager>();
         GameObject[] objects = { GameObject.Find("MovingPlatform"), GameObject.Find("Rotator"), GameObject.Find("SmoothRings") };

@@ -1,22 +1,9 @@
-using System.Linq;
 using UnityEngine;
 using Xunit;
+using static GameRun;
 
 public class LevelTests
 {
-    private const string Up = "hold UpArrow 0.1", Down = "hold DownArrow 0.1", Left = "hold LeftArrow 0.1",
-        Right = "hold RightArrow 0.1", Step = "wait 0.8", Turn = "wait 1.3";
-    private static readonly string[] ToFinish = { Up, Step, Up, Step, Up, Step, Up, Step, Up, Step, Up, Step, "wait 0.8" };
-
-    /// <summary>A new run: the tutorial turned off in the options, then level 1 from the level select.</summary>
-    private static GameRun Play(string prefs = null)
-    {
-        GameRun game = new GameRun(prefs);
-        game.Run("call UiMenuScript OptionsBtnClicked", "call UiMenuScript TutorialBtnClicked", "call UiMenuScript ReturnOptionsBtnClicked",
-            "call UiMenuScript PlayBtnClicked", "wait 0.5", "click Level1", "wait 0.5", "call UiPreviewScript GoBtnClicked", "wait 0.5");
-        return game;
-    }
-
     private static ControlHandler Handler => ControlHandler.Instance;
 
     /// <summary>Turns a tile a quarter about the vertical, as many tiles of the real boards are.</summary>
@@ -25,7 +12,7 @@ public class LevelTests
     [Fact]
     public void ArrowsAndSwipesStepToTheNextTileButNotPastABarrierOrTheEdge()
     {
-        using GameRun game = Play();
+        using GameRun game = Level1();
         game.Run(Up, "wait 0.1");
         Assert.True(Handler.GetComponentInChildren<Animator>().GetBool("StartWalk"));
         Assert.Contains(AudioSource.Played, clip => clip.StartsWith("walkStep"));
@@ -40,12 +27,12 @@ public class LevelTests
     [Fact]
     public void WsadTurnsThePlayerWithItsTileAndEachTurnCounts()
     {
-        using GameRun game = Play();
-        Assert.Contains("rotation (90.0, 0.0, 0.0) stepper Stepper (1) modifications 1", game.Run("hold W 0.1", Turn, "show"));
+        using GameRun game = Level1();
+        Assert.Contains("rotation (90.0, 0.0, 0.0) stepper Stepper (1) modifications 1", game.Run(W, Turn, "show"));
         Assert.Equal(90f, GameObject.Find("Stepper (1)").transform.eulerAngles.x, 1);
-        Assert.Contains("rotation (0.0, 0.0, 0.0) stepper Stepper (1) modifications 2", game.Run("hold S 0.1", Turn, "show"));
-        Assert.Contains("rotation (0.0, 0.0, 90.0) stepper Stepper (1) modifications 3", game.Run("hold A 0.1", Turn, "show"));
-        Assert.Contains("rotation (0.0, 0.0, 0.0) stepper Stepper (1) modifications 4", game.Run("hold D 0.1", Turn, "show"));
+        Assert.Contains("rotation (0.0, 0.0, 0.0) stepper Stepper (1) modifications 2", game.Run(S, Turn, "show"));
+        Assert.Contains("rotation (0.0, 0.0, 90.0) stepper Stepper (1) modifications 3", game.Run(A, Turn, "show"));
+        Assert.Contains("rotation (0.0, 0.0, 0.0) stepper Stepper (1) modifications 4", game.Run(D, Turn, "show"));
         game.Run("call AccelerometerHandler SetCoroutineForArrows", "call AccelerometerHandler UpArrowPointerDown",
             "call AccelerometerHandler UpArrowPointerUp", Turn);
         Assert.Contains("rotation (90.0, 0.0, 0.0) stepper Stepper (1) modifications 5", game.Run("show"));
@@ -58,15 +45,15 @@ public class LevelTests
     [Fact]
     public void HalfRotateTurnsOnlyAboutTheAxisItsOrientationAllows()
     {
-        using (GameRun game = Play())
+        using (GameRun game = Level1())
         {
-            game.Run(Right, Step, "hold A 0.1", Turn, "hold W 0.1", Turn);
+            game.Run(Right, Step, A, Turn, W, Turn);
             Assert.Contains("rotation (90.0, 0.0, 0.0) stepper StepperHalfRotate (1) modifications 1", game.Run("show"));
         }
-        using (GameRun game = Play())
+        using (GameRun game = Level1())
         {
             TurnTile("StepperHalfRotate (1)");
-            game.Run(Right, Step, "hold W 0.1", Turn, "hold A 0.1", Turn);
+            game.Run(Right, Step, W, Turn, A, Turn);
             Assert.Contains("rotation (0.0, 0.0, 90.0) stepper StepperHalfRotate (1) modifications 1", game.Run("show"));
         }
     }
@@ -74,15 +61,15 @@ public class LevelTests
     [Fact]
     public void ForwardSteppersSlideAlongOneAxisAndTurnOrStayOnTheOther()
     {
-        using (GameRun game = Play())
+        using (GameRun game = Level1())
         {
-            game.Run(Up, Step, Right, Step, "hold D 0.1", Turn, "hold W 0.1", Turn);
+            game.Run(Up, Step, Right, Step, D, Turn, W, Turn);
             Assert.Contains("position (2.0, 0.0, 1.0) rotation (90.0, 0.0, 0.0) stepper StepperForward (1) modifications 2", game.Run("show"));
         }
-        using (GameRun game = Play())
+        using (GameRun game = Level1())
         {
             TurnTile("StepperForward (1)");
-            game.Run(Up, Step, Right, Step, "hold W 0.1", Turn, "hold D 0.1", Turn);
+            game.Run(Up, Step, Right, Step, W, Turn, D, Turn);
             Assert.Contains("position (1.0, 0.0, 2.0) rotation (0.0, 0.0, 270.0) stepper StepperForward (1) modifications 2", game.Run("show"));
         }
     }
@@ -90,15 +77,15 @@ public class LevelTests
     [Fact]
     public void ForwardDontRotateOnlySlidesAlongTheAxisItsOrientationAllows()
     {
-        using (GameRun game = Play())
+        using (GameRun game = Level1())
         {
-            game.Run(Up, Step, Up, Step, Left, Step, "hold W 0.1", Turn, "hold A 0.1", Turn);
+            game.Run(Walk(Up, 2, Left, Step, W, Turn, A, Turn));
             Assert.Contains("position (-2.0, 0.0, 2.0) rotation (0.0, 0.0, 0.0) stepper StepperForwardDontRotate modifications 1", game.Run("show"));
         }
-        using (GameRun game = Play())
+        using (GameRun game = Level1())
         {
             TurnTile("StepperForwardDontRotate");
-            game.Run(Up, Step, Up, Step, Left, Step, "hold A 0.1", Turn, "hold W 0.1", Turn);
+            game.Run(Walk(Up, 2, Left, Step, A, Turn, W, Turn));
             Assert.Contains("position (-1.0, 0.0, 3.0) rotation (0.0, 0.0, 0.0) stepper StepperForwardDontRotate modifications 1", game.Run("show"));
         }
     }
@@ -106,19 +93,19 @@ public class LevelTests
     [Fact]
     public void ElevatorRisesUntilBlockedAndDontRotateSteppersTurnNothing()
     {
-        using GameRun game = Play();
-        game.Run(Up, Step, Up, Step, Up, Step, Right, Step, "hold W 0.1", Turn);
+        using GameRun game = Level1();
+        game.Run(Walk(Up, 3, Right, Step, W, Turn));
         Assert.Contains("position (1.0, 1.0, 3.0) rotation (0.0, 0.0, 0.0) stepper StepperUpDown (1) modifications 1", game.Run("show"));
-        game.Run("hold W 0.1", Turn, "hold A 0.1", Turn, "hold S 0.1", Turn);
+        game.Run(W, Turn, A, Turn, S, Turn);
         Assert.Contains("position (1.0, 0.0, 3.0) rotation (0.0, 0.0, 0.0) stepper StepperUpDown (1) modifications 2", game.Run("show"));
-        game.Run(Up, Step, "hold W 0.1", Turn, "hold A 0.1", Turn, Up, Step, "hold S 0.1", Turn, "hold D 0.1", Turn);
+        game.Run(Up, Step, W, Turn, A, Turn, Up, Step, S, Turn, D, Turn);
         Assert.Contains("position (1.0, 0.0, 5.0) rotation (0.0, 0.0, 0.0) stepper StepperFullAccessDontRotate modifications 2", game.Run("show"));
     }
 
     [Fact]
     public void FOrADoubleTapSwingsTheCameraAndTheArrowsFollowIt()
     {
-        using GameRun game = Play();
+        using GameRun game = Level1();
         game.Run("hold F 0.1", "wait 1");
         Assert.Equal(180f, Camera.main.transform.localEulerAngles.y, 1);
         Assert.Contains("position (0.0, 0.0, 1.0)", game.Run(Down, Step, "show"));
@@ -130,7 +117,7 @@ public class LevelTests
     [Fact]
     public void ArrowsMapToTheCameraTurnedAQuarterBehindThePlayer()
     {
-        using GameRun game = Play();
+        using GameRun game = Level1();
         game.Run(Right, Step, "hold F 0.1", "wait 1");
         Assert.Equal(1, Handler.CameraRotationModificator);
         Assert.Contains("position (1.0, 0.0, 1.0)", game.Run(Left, Step, "show"));
@@ -140,7 +127,8 @@ public class LevelTests
     [Fact]
     public void CameraModeOrbitsAndZoomsWithTheMouseAndLeavingRestoresTheCamera()
     {
-        using GameRun game = Play();
+        using GameRun game = Level1();
+        game.Run("wait 0.1");
         Transform cam = Camera.main.transform;
         Vector3 start = cam.position;
         game.Run("call UiRoundScript CameraModeClicked", "mouse 600 300 down", "mouse 700 300 down", "mouse 700 300 up");
@@ -158,8 +146,8 @@ public class LevelTests
     [Fact]
     public void ThePreviewFliesOverTheBoardBeforeInputAndButtonsStart()
     {
-        using GameRun game = Play();
-        game.Run(ToFinish.Append("call UiRoundScript NextBtnClicked").Append("wait 0.2").ToArray());
+        using GameRun game = Level1();
+        game.Run(Walk(Up, 6, Step, "call UiRoundScript NextBtnClicked", "wait 0.2"));
         string shown = game.Run(Up, "wait 1", "show");
         Assert.DoesNotContain("button", shown);
         Assert.Contains("stepper Stepper (1)", shown);
@@ -173,8 +161,8 @@ public class LevelTests
     [Fact]
     public void ReachingTheFinishShowsANewRecordSavesItAndNextLoadsTheNextLevel()
     {
-        using GameRun game = Play();
-        string shown = game.Run(ToFinish.Append("show").ToArray());
+        using GameRun game = Level1();
+        string shown = game.Run(Walk(Up, 6, Step, "show"));
         Assert.Contains("text ResultMainText: New record!!!", shown);
         Assert.Contains("text ResultMiddleColumn: Your result\\nMod : 0\\nTime : ", shown);
         Assert.Contains("success", AudioSource.Played);
@@ -189,8 +177,8 @@ public class LevelTests
     [Fact]
     public void WalkingOntoSpikesKillsAndTwoSecondsLaterShowsTheResult()
     {
-        using GameRun game = Play();
-        string shown = game.Run(Up, Step, Up, Step, Up, Step, Up, Step, Left, "wait 1", Up, "show");
+        using GameRun game = Level1();
+        string shown = game.Run(Walk(Up, 4, Left, "wait 1", Up, "show"));
         Assert.False(Handler.InnerPlayerWrapper.gameObject.activeSelf);
         Assert.Contains("dead", AudioSource.Played);
         Assert.NotNull(GameObject.Find("DeadEffect(Clone)"));
@@ -206,8 +194,8 @@ public class LevelTests
     [Fact]
     public void ThePauseMenuPausesSwitchesSoundResumesRestartsAndGoesBackToTheLevels()
     {
-        using GameRun game = Play();
-        string shown = game.Run("call UiRoundScript OptionsBtnClicked", "show");
+        using GameRun game = Level1();
+        string shown = game.Run("wait 0.1", "call UiRoundScript OptionsBtnClicked", "show");
         Assert.Contains("button ResumeBtn", shown);
         Assert.DoesNotContain("CameraModeBtn", shown);
         Assert.Contains("timeScale 0", shown);
@@ -227,7 +215,8 @@ public class LevelTests
     [Fact]
     public void TheCompassPointsAtTheFinishFromTheScreenCorner()
     {
-        using GameRun game = Play();
+        using GameRun game = Level1();
+        game.Run("wait 0.1");
         Transform needle = GameObject.Find("Compas").transform;
         Vector3 corner = GameObject.Find("CompasCamera").transform.InverseTransformPoint(needle.position);
         Assert.True(corner.x > 0f && corner.y > 0f);
@@ -239,20 +228,22 @@ public class LevelTests
     }
 
     [Fact]
-    public void ProgressIsThereInANewRunAndASecondClearKeepsTheBest()
+    public void ProgressAndTheTotalsAddedOnExitAreThereInANewRunAndASecondClearKeepsTheBest()
     {
         string prefs;
-        using (GameRun game = Play())
+        using (GameRun game = Level1())
         {
-            game.Run(ToFinish);
-            prefs = game.PrefsFile;
-            game.Run("quit");
+            game.Run(Walk(Up, 6, Step, "call UiRoundScript ExitGameWithUpdateBtnClicked", "wait 1"));
+            Assert.True(Engine.HasQuit);
+            prefs = game.Keep();
         }
         using (GameRun game = new GameRun(prefs))
         {
             Assert.Contains("button Level2\n", game.Run("call UiMenuScript PlayBtnClicked", "wait 0.5", "show"));
             game.Run("click Level1", "wait 0.5", "call UiPreviewScript GoBtnClicked", "wait 0.5");
-            string shown = game.Run(new[] { "hold W 0.1", Turn, "hold S 0.1", Turn }.Concat(ToFinish).Append("show").ToArray());
+            Assert.True(SavesManager.GetTotalTime() > 2 * SavesManager.Load().MapDataList[0].time);
+            game.Run(W, Turn, S, Turn);
+            string shown = game.Run(Walk(Up, 6, Step, "show"));
             Assert.Contains("text ResultMainText: Level complete", shown);
             Assert.Contains("text ResultRightColumn: Best result\\nMod : 0", shown);
             Assert.Contains("text ResultLeftColumn: Your result\\nMod : 2", shown);
@@ -260,21 +251,16 @@ public class LevelTests
     }
 
     [Fact]
-    public void TheScoreWeighsModificationsAndHundredthsOfASecond()
+    public void TheScoreWeighsModificationsAndHundredthsOfASecondAndOnlyABetterOneReplacesTheSavedResult()
     {
         Assert.Equal(2350, Utils.CalculateScore(2, 3.5f));
         Assert.Equal(int.MaxValue, Utils.CalculateScore(int.MaxValue / 1000 + 1, 0f));
-    }
-
-    [Fact]
-    public void OnlyABetterResultReplacesTheSavedOne()
-    {
-        using GameRun game = Play();
-        Assert.Null(SavesManager.UpdateAndGetMapData(new MapData { name = "1.1", modifications = 2, time = 10f }).name);
-        Assert.Equal(2, SavesManager.UpdateAndGetMapData(new MapData { name = "1.1", modifications = 3, time = 1f }).modifications);
+        using GameRun game = Level1();
+        Assert.Null(SavesManager.UpdateAndGetMapData(Cleared(1, 2, 10f)).name);
+        Assert.Equal(2, SavesManager.UpdateAndGetMapData(Cleared(1, 3, 1f)).modifications);
         Assert.Equal(3000, SavesManager.GetLevelScore("1.1"));
         Assert.Equal(3000, LevelManagement.Instance.CurrentLevelBestScore);
-        SavesManager.UpdateAndGetMapData(new MapData { name = "1.1", modifications = 1, time = 5f });
+        SavesManager.UpdateAndGetMapData(Cleared(1, 1, 5f));
         Assert.Equal(1500, SavesManager.GetLevelScore("1.1"));
         Assert.Equal(1, SavesManager.ClearedLevelsCount());
     }

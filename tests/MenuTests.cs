@@ -1,30 +1,26 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static GameRun;
 
 public class MenuTests
 {
     [Fact]
-    public void MainMenuIntroShowsPlayAndQuitEndsTheProgram()
+    public void MainMenuIntroShowsPlayAButtonShowsTheWaitTextAndLoadsItsSceneAndQuitEnds()
     {
         using GameRun game = new GameRun();
         Assert.DoesNotContain("button PlayBtn", game.Run("show"));
         Assert.Contains("button PlayBtn", game.Run("wait 2.1", "show"));
-        Assert.Equal(Color.white, Object.FindObjectOfType<UiMenuScript>().playImg.color);
+        UiMenuScript menu = Object.FindObjectOfType<UiMenuScript>();
+        Assert.Equal((Color.white, Vector3.one), (menu.playImg.color, menu.sunImage.transform.localScale));
         Assert.NotNull(GameObject.Find("KongregateAPI(Clone)"));
-        game.Run("call UiMenuScript QuitBtnClicked", "wait 1");
+        string shown = game.Run("call UiMenuScript HelpBtnClicked", "show");
+        Assert.Contains("text PleaseWaitText: Please wait...", shown);
+        Assert.DoesNotContain("button HelpBtn", shown);
+        Assert.Contains("buttonClick", AudioSource.Played);
+        Assert.Contains("scene: 0_help", game.Run("wait 0.5", "show"));
+        game.Run("call UiHelpScript ReturnBtnClicked", "wait 0.5", "call UiMenuScript QuitBtnClicked", "wait 1");
         Assert.True(Engine.HasQuit);
-    }
-
-    /// <summary>Gives the save that many cleared levels (1 modification in 1 s each, reported as 500).</summary>
-    private static SaveData Cleared(int levels)
-    {
-        SaveData save = SavesManager.Load();
-        for (int i = 1; i <= levels; i++)
-        {
-            save.MapDataList.Add(new MapData { name = "1." + i, modifications = 1, time = 1f, bestReportedScore = 500 });
-        }
-        return save;
     }
 
     [Fact]
@@ -33,35 +29,26 @@ public class MenuTests
         string prefs;
         using (GameRun game = new GameRun())
         {
-            prefs = game.PrefsFile;
             UiMenuScript menu = Object.FindObjectOfType<UiMenuScript>();
             menu.OptionsBtnClicked();
             Assert.Equal("Checking internet connection...", menu.googlePlayOption.text);
-            string shown = game.Run("wait 0.1", "call UiMenuScript TutorialBtnClicked", "call UiMenuScript SoundBtnClicked", "show");
+            string shown = game.Run("wait 0.1", "call UiMenuScript TutorialBtnClicked", "call UiMenuScript MusicBtnClicked",
+                "call UiMenuScript SoundBtnClicked", "show");
             Assert.Contains("text GooglePlayOption: No internet connention", shown);
+            Assert.Contains("button GooglePlayBtn (not interactable)", shown);
             Assert.Contains("text ControlsOption: wsad", shown);
             Assert.Contains("button MusicOptionBtn (not interactable)", shown);
             Assert.Contains("Failed to login", game.Run("call UiMenuScript GooglePlayBtnClicked", "show"));
             game.Run("click GooglePlatformMessageBtn", "call UiMenuScript ReturnOptionsBtnClicked");
             Assert.Equal(0f, AudioListener.volume);
+            prefs = game.Keep();
         }
         using GameRun again = new GameRun(prefs);
         string options = again.Run("call UiMenuScript OptionsBtnClicked", "show");
         Assert.Contains("text TutorialOption: Off", options);
         Assert.Contains("text SoundOption: Off", options);
-        Assert.Contains("text MusicOptionBtnText: On", options);
+        Assert.Contains("text MusicOptionBtnText: Off", options);
         Assert.Equal(0f, AudioListener.volume);
-    }
-
-    [Fact]
-    public void OptionsSignInAndSignOffGooglePlay()
-    {
-        using GameRun game = new GameRun(playGamesUser: "ann");
-        string shown = game.Run("call UiMenuScript OptionsBtnClicked", "call UiMenuScript GooglePlayBtnClicked", "show");
-        Assert.Contains("text GooglePlayOption: Sign off", shown);
-        Assert.True(Social.localUser.authenticated);
-        Assert.Contains("text GooglePlayOption: Sign in", game.Run("call UiMenuScript GooglePlayBtnClicked", "show"));
-        Assert.False(Social.localUser.authenticated);
     }
 
     [Fact]
@@ -98,7 +85,7 @@ public class MenuTests
     public void LevelSelectWithAllClearedOpensTheLastPanelAndDebugHandlersReset()
     {
         using GameRun game = new GameRun();
-        SaveData save = Cleared(20);
+        SaveData save = Clear(1, 20);
         save.AchiUnlocked.Add(AchievementsManager.HalfwayId);
         string shown = game.Run("call UiMenuScript PlayBtnClicked", "wait 0.5", "show");
         Assert.Contains("button Level20\n", shown.Replace("\r", ""));
@@ -116,7 +103,7 @@ public class MenuTests
     public void PreviewFailedSignInGoAndReturn()
     {
         using GameRun game = new GameRun();
-        game.Run("call UiMenuScript PlayBtnClicked", "wait 0.5", "click Level1", "wait 0.5");
+        game.Run(ToPreview);
         string shown = game.Run("call UiPreviewScript GooglePlayBtnClicked", "show");
         Assert.Contains("text MessageText: Sign in failed", shown);
         Assert.Contains("button OkBtn", shown);
@@ -133,8 +120,8 @@ public class MenuTests
     {
         using GameRun game = new GameRun(playGamesUser: "ann");
         SavesManager.Load().MapDataList.Add(new MapData { name = "1.1", modifications = 2, time = 3.5f });
-        string shown = game.Run("call UiMenuScript PlayBtnClicked", "wait 0.5", "click Level1", "wait 0.5",
-            "call UiPreviewScript GooglePlayBtnClicked", "show");
+        game.Run(ToPreview);
+        string shown = game.Run("call UiPreviewScript GooglePlayBtnClicked", "show");
         Assert.Contains("text BestScoreText: 2350", shown);
         Assert.Contains("button LeaderboardBtn", shown);
         Assert.DoesNotContain("button SignInBtn", shown);
@@ -179,7 +166,7 @@ public class MenuTests
     public void AchievementsWithAllClearedShowTheScoreAndReportOnSignIn()
     {
         using GameRun game = new GameRun(playGamesUser: "ann");
-        SaveData save = Cleared(20);
+        SaveData save = Clear(1, 20);
         save.TotalRotationCount = 2500;
         save.TotalTimeInGame = 125f;
         save.AchiUnlocked.Add(AchievementsManager.PracticeMakesPerfectId);
@@ -192,8 +179,10 @@ public class MenuTests
         Assert.Equal(5, GooglePlayGames.PlayGamesPlatform.Instance.ReportedProgress.Count);
         Assert.Equal(5, save.AchiReported.Count);
         Assert.Equal(22000, save.BestOverallScoreReported);
-        shown = game.Run("call UiAchiementsScript ShowGlobalLeaderboardBtnClicked", "show");
-        Assert.Contains("leaderboard LEADERBOARD_ID_GLOBAL: 22000", shown);
+        shown = game.Run("call UiAchiementsScript ShowGlobalLeaderboardBtnClicked", "call UiAchiementsScript ShowLeaderboardsBtnClicked",
+            "call UiAchiementsScript ShowAchievementsClicked", "show");
+        Assert.Equal(2, shown.Split("leaderboard LEADERBOARD_ID_GLOBAL: 22000").Length - 1);
+        Assert.Contains("achievement ACHIEVEMENT_ID_HALFWAY: 100%", shown);
         Assert.Contains("button ShowAchievementsBtn", shown);
     }
 }

@@ -7,13 +7,13 @@ using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
 using System.Text;
-using System.Text.RegularExpressions;
 using System.Threading;
 using GoogleMobileAds.Api;
 using UnityEngine;
 using UnityEngine.UI;
 using WebHost;
 using Xunit;
+using static GameRun;
 
 public class ServiceTests
 {
@@ -76,48 +76,48 @@ public class ServiceTests
     }
 
     [Fact]
-    public void InternetCheckPassesThroughALocalServerAndFailsWhenNoneAnswers()
+    public void OptionsSignInAndOffOnceTheInternetCheckFindsItsMarkerInThePagesFirst80Characters()
     {
-        using GameRun game = new GameRun();
+        using GameRun game = new GameRun(playGamesUser: "ann");
         UiMenuScript menu = UnityEngine.Object.FindObjectOfType<UiMenuScript>();
-        string proxy = Environment.GetEnvironmentVariable("http_proxy");
-        try
+        const string body = "<html itemscope itemtype=\"http://schema.org/WebPage\"></html>", close = "call UiMenuScript ReturnOptionsBtnClicked";
+        using (LocalPage page = new LocalPage(body))
         {
-            using (LocalPage page = new LocalPage())
-            {
-                Environment.SetEnvironmentVariable("http_proxy", page.Url);
-                game.Run("call UiMenuScript OptionsBtnClicked", "wait 0.1");
-                Assert.Equal("Sign in", menu.googlePlayOption.text);
-                Assert.True(menu.googlePlayButton.interactable);
-                Assert.StartsWith("GET http://google.com/ HTTP/1.1", page.Request);
-            }
-            game.Run("call UiMenuScript ReturnOptionsBtnClicked", "call UiMenuScript OptionsBtnClicked", "wait 0.1");
+            Assert.Contains("text GooglePlayOption: Sign in", game.Run("call UiMenuScript OptionsBtnClicked", "wait 0.1", "show"));
+            Assert.True(menu.googlePlayButton.interactable);
+            Assert.StartsWith("GET http://google.com/ HTTP/1.1", page.Request);
+            Assert.Contains("text GooglePlayOption: Sign off", game.Run("call UiMenuScript GooglePlayBtnClicked", "show"));
+            Assert.True(Social.localUser.authenticated);
+            Assert.Contains("text GooglePlayOption: Sign off", game.Run(close, "call UiMenuScript OptionsBtnClicked", "wait 0.1", "show"));
+        }
+        Assert.Contains("text GooglePlayOption: Sign in", game.Run("call UiMenuScript GooglePlayBtnClicked", "show"));
+        Assert.False(Social.localUser.authenticated);
+        using (new LocalPage(new string(' ', 60) + body))
+        {
+            game.Run(close, "call UiMenuScript OptionsBtnClicked", "wait 0.1");
             Assert.Equal("No internet connention", menu.googlePlayOption.text);
             Assert.False(menu.googlePlayButton.interactable);
         }
-        finally
-        {
-            Environment.SetEnvironmentVariable("http_proxy", proxy);
-        }
     }
 
-    /// <summary>A server on this machine answering any request with a page marked as schema.org/WebPage.</summary>
+    /// <summary>A server on this machine answering any request with the page; the game's requests go to it
+    /// (through http_proxy) while it lives.</summary>
     private sealed class LocalPage : IDisposable
     {
         private readonly TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-        public readonly string Url;
+        private readonly string proxy = Environment.GetEnvironmentVariable("http_proxy"), body;
         public string Request = "";
 
-        public LocalPage()
+        public LocalPage(string body)
         {
+            this.body = body;
             listener.Start();
-            Url = "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port;
+            Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port);
             new Thread(Serve) { IsBackground = true }.Start();
         }
 
         private void Serve()
         {
-            const string body = "<html itemscope itemtype=\"http://schema.org/WebPage\"></html>";
             try
             {
                 while (true)
@@ -126,10 +126,12 @@ public class ServiceTests
                     NetworkStream stream = client.GetStream();
                     byte[] buffer = new byte[8192];
                     int read;
-                    while (!Request.EndsWith("\r\n\r\n") && (read = stream.Read(buffer)) > 0)
+                    string request = "";
+                    while (!request.EndsWith("\r\n\r\n") && (read = stream.Read(buffer)) > 0)
                     {
-                        Request += Encoding.ASCII.GetString(buffer, 0, read);
+                        request += Encoding.ASCII.GetString(buffer, 0, read);
                     }
+                    Request += request;
                     stream.Write(Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Type: text/html\r\nConnection: close\r\n"
                         + "Content-Length: " + body.Length + "\r\n\r\n" + body));
                 }
@@ -142,6 +144,7 @@ public class ServiceTests
         public void Dispose()
         {
             listener.Stop();
+            Environment.SetEnvironmentVariable("http_proxy", proxy);
         }
     }
 
@@ -167,35 +170,20 @@ public class ServiceTests
         Assert.Empty(retries);
     }
 
-    /// <summary>A new run whose web page has not connected yet, as at a program's start.</summary>
-    private static GameRun FreshWebRun(string kongregateUser)
-    {
-        Environment.SetEnvironmentVariable("KONGREGATE_USER", kongregateUser);
-        typeof(KongregateAPI).GetProperty("Connected").SetValue(null, false);
-        return new GameRun();
-    }
-
     [Fact]
     public void KongregateConnectsAtTheMainMenuAndWarnsOnASecondConnect()
     {
-        try
-        {
-            using GameRun game = FreshWebRun("ann");
-            KongregateAPI.Submit("NumberOfRotation", 3);
-            Assert.Contains("console: OnKongregateAPILoaded", game.Run("wait 0.1"));
-            Assert.Equal(("ann", "token-ann"), (KongregateAPI.Username, KongregateAPI.GameAuthToken));
-            Assert.NotEqual(0, KongregateAPI.UserId);
-            Assert.Contains("Warning: You are attempting to connect to Kongregate's API multiple times", game.Run("call KongregateAPI Connect"));
-            Assert.Contains("Warning: You are attempting to submit a statistic without being connected", Log);
-            Assert.Empty(WebPage.Statistics);
-            using GameRun guest = FreshWebRun(null);
-            guest.Run("wait 0.1");
-            Assert.Equal((0, "Guest"), (KongregateAPI.UserId, KongregateAPI.Username));
-        }
-        finally
-        {
-            Environment.SetEnvironmentVariable("KONGREGATE_USER", null);
-        }
+        using GameRun game = new GameRun(kongregateUser: "ann");
+        KongregateAPI.Submit("NumberOfRotation", 3);
+        Assert.Contains("console: OnKongregateAPILoaded", game.Run("wait 0.1"));
+        Assert.Equal(("ann", "token-ann"), (KongregateAPI.Username, KongregateAPI.GameAuthToken));
+        Assert.NotEqual(0, KongregateAPI.UserId);
+        Assert.Contains("Warning: You are attempting to connect to Kongregate's API multiple times", game.Run("call KongregateAPI Connect"));
+        Assert.Contains("Warning: You are attempting to submit a statistic without being connected", Log);
+        Assert.Empty(WebPage.Statistics);
+        using GameRun guest = new GameRun();
+        guest.Run("wait 0.1");
+        Assert.Equal((0, "Guest"), (KongregateAPI.UserId, KongregateAPI.Username));
     }
 
     [Fact]
@@ -224,24 +212,12 @@ public class ServiceTests
         Assert.False(overlay.enabled);
     }
 
-    /// <summary>Level 1 from the level select, with the tutorial option off.</summary>
-    private static void PlayLevel1(GameRun game)
-    {
-        PlayerPrefsManager.SetTutorial(false, true);
-        game.Run("call UiMenuScript PlayBtnClicked", "wait 0.5", "click Level1", "wait 0.5", "call UiPreviewScript GoBtnClicked", "wait 0.5");
-    }
-
     [Fact]
     public void EachRoundsRotationsReachTheWebPage()
     {
-        using GameRun game = FreshWebRun(null);
-        PlayLevel1(game);
-        game.Run("hold W 0.1", "wait 1.3", "hold S 0.1", "wait 1.3");
-        for (int i = 0; i < 6; i++)
-        {
-            game.Run("hold UpArrow 0.1", "wait 0.8");
-        }
-        game.Run("wait 0.8");
+        using GameRun game = Level1();
+        game.Run(W, Turn, S, Turn);
+        game.Run(Walk(Up, 6, Step));
         Assert.Contains("console: update rotations\nkongregate.stats.submit: NumberOfRotation = 2", Log);
         Assert.Equal(new object[] { 2 }, WebPage.Statistics["NumberOfRotation"]);
     }
@@ -249,8 +225,8 @@ public class ServiceTests
     [Fact]
     public void FpsCounterAcceScriptAndFirstSceneScriptShowWhatTheyMeasure()
     {
-        using GameRun game = new GameRun();
-        PlayLevel1(game);
+        using GameRun game = Level1();
+        game.Run("wait 0.1");
         Assert.False(UiRoundScript.Instance.fpsCounter.activeSelf);
         FpsCounter fps = new GameObject("FpsCounter").AddComponent<FpsCounter>();
         fps.FpsText = new GameObject("FpsText").AddComponent<Text>();
@@ -269,7 +245,7 @@ public class ServiceTests
         using GameRun game = new GameRun();
         Scenes.Obj("Player", null, "Player");
         new GameObject("Benchmark").AddComponent<Benchmark>();
-        Assert.Matches(new Regex(@"(?m)^\d+\n\d+$"), game.Run("wait 0.02"));
+        Assert.Matches(@"(?m)^\d+\n\d+$", game.Run("wait 0.02"));
     }
 
     [Fact]
@@ -286,8 +262,8 @@ public class ServiceTests
     [Fact]
     public void NormalControlTurnsThePlayerWithItsStepperThroughRotateHandler()
     {
-        using GameRun game = new GameRun();
-        PlayLevel1(game);
+        using GameRun game = Level1();
+        game.Run("wait 0.1");
         RotateHandler rotate = new GameObject("RotateHandler").AddComponent<RotateHandler>();
         GameObject stepper = GameObject.Find("Stepper (1)");
         ControlDataWrapper cdw = new ControlDataWrapper { stepper = stepper, acceDirection = ControlDataWrapper.AcceDirection.none };

@@ -1,28 +1,13 @@
 // J23 (level 1.1's tutorial) and J24 (achievements), played from the menus as a person would.
-using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 using static AchievementsManager;
+using static GameRun;
 
 public class TutorialTests
 {
-    private const string Step = "wait 0.8", Turn = "wait 1.3", Ok = "call TutorialManager OkBtnClicked";
-
-    /// <summary>Steps that many tiles with an arrow key, then runs the other commands.</summary>
-    private static string Walk(GameRun game, string arrow, int steps, params string[] then) =>
-        game.Run(Enumerable.Repeat(new[] { "hold " + arrow + "Arrow 0.1", Step }, steps).SelectMany(c => c).Concat(then).ToArray());
-
-    /// <summary>A new run from the main menu into level 1 (signed in at the preview when a user is given), the tutorial
-    /// option on by default.</summary>
-    private static GameRun Level1(out string shown, string user = null, bool tutorial = true)
-    {
-        GameRun game = new GameRun(playGamesUser: user);
-        if (!tutorial) PlayerPrefsManager.SetTutorial(false, false);
-        game.Run("call UiMenuScript PlayBtnClicked", "wait 0.5", "click Level1", "wait 0.5");
-        shown = game.Run(user == null ? "wait 0" : "call UiPreviewScript GooglePlayBtnClicked", "call UiPreviewScript GoBtnClicked", "wait 0.5", "show");
-        return game;
-    }
+    private const string Ok = "call TutorialManager OkBtnClicked";
 
     /// <summary>Leaves the round with that command, then opens the achievements screen from the main menu.</summary>
     private static string[] ToAchievements(string leave) =>
@@ -33,20 +18,21 @@ public class TutorialTests
     [Fact]
     public void TheTutorialUnlocksEachControlInTurnAndItsLastStepUnlocksPracticeMakesPerfect()
     {
-        using GameRun game = Level1(out string shown, "ann");
+        using GameRun game = Level1(true, "ann");
+        string shown = game.Run("wait 0.5", "show");
         Assert.Contains("button ExitTutorialBtn", shown);
         Assert.Contains("text TutorialText: You can move by using arrows", game.Run("call TutorialManager GoOnBtnClicked", "wait 0.1", "show"));
-        Assert.Contains("press F", Walk(game, "Up", 1, "show"));
+        Assert.Contains("press F", game.Run(Walk(Up, 1, "show")));
         shown = game.Run("hold F 0.1", "wait 1.2", "show");
         Assert.Contains("camera icon", shown);
         Assert.DoesNotContain("CameraModeBtn", shown);
-        shown = game.Run(Ok, "hold W 0.1", Turn, "show");
+        shown = game.Run(Ok, W, Turn, "show");
         Assert.Contains("button CameraModeBtn", shown);
         Assert.Contains("modifications 0", shown);
         Assert.DoesNotContain("TutorialText", shown);
-        Assert.Contains("wsad keys", Walk(game, "Down", 3, "show"));
-        game.Run(Ok, "hold W 0.1", Turn, "hold S 0.1", Turn);
-        shown = Walk(game, "Up", 4, "show");
+        Assert.Contains("wsad keys", game.Run(Walk(Down, 3, "show")));
+        game.Run(Ok, W, Turn, S, Turn);
+        shown = game.Run(Walk(Up, 4, "show"));
         Assert.Contains("almost finished", shown);
         Assert.Contains("stepper Stepper (1) modifications 2", shown);
         Assert.True(IfUnlock(PracticeMakesPerfectId));
@@ -60,12 +46,12 @@ public class TutorialTests
     [Fact]
     public void TheOptionsHideAndRestoreTheHintAndLeavingTheTutorialFreesEveryControlAtOnce()
     {
-        using GameRun game = Level1(out _);
+        using GameRun game = Level1(true);
         Assert.DoesNotContain("TutorialText", game.Run("call UiRoundScript OptionsBtnClicked", "show"));
         Assert.Contains("text TutorialText: Welcome", game.Run("call UiRoundScript ResumeBtnClicked", "show"));
-        Assert.Contains("position (0.0, 0.0, 0.0)", Walk(game, "Up", 1, "show"));
+        Assert.Contains("position (0.0, 0.0, 0.0)", game.Run(Walk(Up, 1, "show")));
         game.Run("call TutorialManager LeaveTutorialBtnClicked");
-        string shown = Walk(game, "Up", 1, "hold W 0.1", Turn, "hold F 0.1", "wait 1.2", "show");
+        string shown = game.Run(Walk(Up, 1, W, Turn, "hold F 0.1", "wait 1.2", "show"));
         Assert.DoesNotContain("TutorialText", shown);
         Assert.Contains("button CameraModeBtn", shown);
         Assert.Contains("position (0.0, 0.0, 1.0) rotation (90.0, 0.0, 0.0) stepper Stepper (2) modifications 1", shown);
@@ -75,12 +61,11 @@ public class TutorialTests
     [Fact]
     public void TenClearedLevelsShowHalfwayAfterTheLevelReportItOnceAndTheScreenShowsIt()
     {
-        using GameRun game = Level1(out _, "ann", false);
-        SaveData save = SavesManager.Load();
-        save.MapDataList.AddRange(Enumerable.Range(2, 9).Select(i => Cleared(i, 1, 1f)));
+        using GameRun game = Level1(user: "ann");
+        SaveData save = Clear(2, 10);
         save.AchiUnlocked.Add(PracticeMakesPerfectId);
         save.AchiReported.Add(PracticeMakesPerfectId);
-        string shown = Walk(game, "Up", 6, "wait 0.8", "show");
+        string shown = game.Run(Walk(Up, 6, Step, "show"));
         Assert.Contains("text AchievementText: Achievement Halfway unlocked!", shown);
         Assert.Equal(new[] { HalfwayId }, GooglePlayGames.PlayGamesPlatform.Instance.ReportedProgress.Keys);
         Assert.Contains(HalfwayId, save.AchiReported);
@@ -88,9 +73,6 @@ public class TutorialTests
         game.Run(ToAchievements("call UiRoundScript BackToMenuBtnClicked"));
         Assert.True(Unlocked("HalfwayAchi"));
     }
-
-    private static MapData Cleared(int level, int modifications = 0, float time = 0f) =>
-        new MapData { name = "1." + level, modifications = modifications, time = time };
 
     /// <summary>A check's answers at a count below its edge, at the edge, and again.</summary>
     private static bool[] Edge(System.Action below, System.Action at, System.Func<bool> check)
@@ -107,15 +89,13 @@ public class TutorialTests
         using GameRun game = new GameRun();
         SaveData save = SavesManager.Load();
         bool[] once = { false, true, false };
-        Assert.Equal(once, Edge(() => save.MapDataList.AddRange(Enumerable.Range(1, 9).Select(i => Cleared(i))),
-            () => save.MapDataList.Add(Cleared(10)), CheckHalwayUnlock));
-        Assert.Equal(once, Edge(() => save.MapDataList.AddRange(Enumerable.Range(11, 9).Select(i => Cleared(i))),
-            () => save.MapDataList.Add(Cleared(20)), CheckFinishUnlock));
+        Assert.Equal(once, Edge(() => Clear(1, 9, 0, 0), () => Clear(10, 10, 0, 0), CheckHalwayUnlock));
+        Assert.Equal(once, Edge(() => Clear(11, 19, 0, 0), () => Clear(20, 20, 0, 0), CheckFinishUnlock));
         Assert.Equal(once, Edge(() => save.TotalRotationCount = 1999, () => save.TotalRotationCount = 2000,
             CheckRotationMasterUnlock));
         // Space ruler: a total score of 0 or 1 550 001 is not enough, 1 550 000 is, with every level cleared.
         Assert.False(CheckSpaceRulerUnlock());
-        Assert.Equal(once, Edge(() => save.MapDataList[19] = Cleared(20, 1550, 0.01f), () => save.MapDataList[19] = Cleared(20, 1550),
+        Assert.Equal(once, Edge(() => save.MapDataList[19] = Cleared(20, 1550, 0.01f), () => save.MapDataList[19] = Cleared(20, 1550, 0),
             CheckSpaceRulerUnlock));
         save.MapDataList.RemoveAt(0);
         save.AchiUnlocked.Remove(ScoreId);

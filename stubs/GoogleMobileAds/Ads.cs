@@ -1,7 +1,6 @@
 // Stand-in for the Google Mobile Ads plugin's API types: a banner that records whether it is shown,
-// an interstitial that never loads, the ad size and the ad request. Nothing is fetched, so no ad is
-// ever loaded. The game never creates a banner or an interstitial itself (the host may, with the
-// parameterless constructors; a new banner is hidden). Written for this project from the game's calls.
+// an interstitial that never loads, the ad size and the ad request. Nothing is fetched. Written for
+// this project from the game's calls.
 namespace GoogleMobileAds.Api
 {
     /// <summary>Only named by the game's client interface (src/GoogleMobileAds/Common).</summary>

@@ -53,12 +53,6 @@ namespace GooglePlayGames
             get { return user; }
         }
 
-        /// <summary>The scores reported to each board, in the order they were reported.</summary>
-        public IReadOnlyDictionary<string, IReadOnlyList<long>> ReportedScores
-        {
-            get { return scores.ToDictionary(p => p.Key, p => (IReadOnlyList<long>)p.Value.ToList()); }
-        }
-
         /// <summary>The best progress reported for each achievement.</summary>
         public IReadOnlyDictionary<string, double> ReportedProgress
         {
@@ -172,11 +166,6 @@ namespace GooglePlayGames
 
             /// <summary>Empty until someone signs in, then the user's name (never "0").</summary>
             public string id
-            {
-                get { return name; }
-            }
-
-            public string userName
             {
                 get { return name; }
             }

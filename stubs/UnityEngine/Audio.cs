@@ -49,9 +49,8 @@ namespace UnityEngine
             get { return played; }
         }
 
-        /// <summary>From Play until Stop, or until the clip's length has passed (in real time, so a
-        /// zero time scale does not hold it) unless it loops; never while the source is disabled or
-        /// its object inactive (Play does nothing then).</summary>
+        /// <summary>From Play until Stop or the end of the clip (in unscaled time) unless it loops;
+        /// never while the source is disabled or its object inactive.</summary>
         public bool isPlaying
         {
             get

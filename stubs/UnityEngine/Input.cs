@@ -8,10 +8,6 @@ namespace UnityEngine
     // Values as Unity numbers them.
     public enum KeyCode
     {
-        None = 0,
-        Return = 13,
-        Escape = 27,
-        Space = 32,
         A = 97,
         B = 98,
         C = 99,
@@ -61,20 +57,10 @@ namespace UnityEngine
         public Vector2 position { get; set; }
 
         public int tapCount { get; set; }
-
-        public Touch(TouchPhase phase, Vector2 position, int tapCount = 1)
-        {
-            this.phase = phase;
-            this.position = position;
-            this.tapCount = tapCount;
-        }
     }
 
-    /// <summary>
-    /// Keys, the mouse position, the held button and the accelerometer stay as the host sets them.
-    /// A press of the mouse button, the scroll wheel and the touches last for one frame: they are
-    /// seen from when they are set until the end of the next frame that runs.
-    /// </summary>
+    /// <summary>Keys, the mouse, the held button and the accelerometer stay as the host sets them; a
+    /// press of the button, the scroll wheel and the touches last until the end of the next frame.</summary>
     public static class Input
     {
         private static readonly bool[] keys = new bool[512];
@@ -182,7 +168,7 @@ namespace UnityEngine
             accel = value;
         }
 
-        public static void ResetState()
+        private static void ResetState()
         {
             Array.Clear(keys, 0, keys.Length);
             mouse = Vector3.zero;

@@ -1,8 +1,6 @@
 // Stand-in for Unity's UnityEngine.Object: names, Destroy, Instantiate and Unity's null rule
 // (a destroyed object compares equal to null). Written for this project from the game's calls.
 using System;
-using System.Collections.Generic;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -33,11 +31,6 @@ namespace UnityEngine
             return !(a == b);
         }
 
-        public static implicit operator bool(Object o)
-        {
-            return o != null;
-        }
-
         public override bool Equals(object other)
         {
             return other is Object o ? this == o : (other == null && destroyed);
@@ -46,11 +39,6 @@ namespace UnityEngine
         public override int GetHashCode()
         {
             return base.GetHashCode();
-        }
-
-        public override string ToString()
-        {
-            return name + " (" + GetType().Name + ")";
         }
 
         public static void Destroy(Object obj, float t = 0f)
@@ -62,11 +50,6 @@ namespace UnityEngine
             Engine.ScheduleDestroy(obj, t);
         }
 
-        public static void DestroyImmediate(Object obj)
-        {
-            Engine.DestroyNow(obj);
-        }
-
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject ?? (target as Component)?.gameObject;
@@ -74,16 +57,6 @@ namespace UnityEngine
             {
                 go.transform.root.gameObject.keepOnLoad = true;
             }
-        }
-
-        public static Object Instantiate(Object original)
-        {
-            return Engine.Clone(original, null, null);
-        }
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            return Engine.Clone(original, position, rotation);
         }
 
         public static T Instantiate<T>(T original) where T : Object

@@ -1,8 +1,6 @@
 // Stand-in for Unity's physics queries and trigger messages: Collider, BoxCollider, Rigidbody,
-// RaycastHit and Physics (Raycast, RaycastAll, trigger contacts). Nothing is simulated: a box
-// collider is an oriented box in its transform's world pose and scale, rays are tested against
-// those boxes, and each frame the engine asks for new trigger overlaps. Written for this project
-// from the game's calls.
+// RaycastHit and Physics. Nothing is simulated: rays and trigger overlaps are tested against box
+// colliders in their world pose. Written for this project from the game's calls.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -121,8 +119,7 @@ namespace UnityEngine
 
     public class Rigidbody : Component
     {
-        /// <summary>The body's world position: reading and writing it reads and moves the
-        /// object's transform (there is no simulation step to wait for).</summary>
+        /// <summary>The object's world position: setting it moves the object at once.</summary>
         public Vector3 position
         {
             get { return transform.position; }
@@ -269,10 +266,8 @@ namespace UnityEngine
             return true;
         }
 
-        /// <summary>Called by the engine each frame: sends OnTriggerEnter for pairs of colliders
-        /// that overlap now and did not at the previous call, when one of them is a trigger and one
-        /// of the two (or a parent) has a Rigidbody. Both objects' scripts get the other
-        /// collider.</summary>
+        /// <summary>Called by the engine each frame: sends OnTriggerEnter to both objects of each pair
+        /// that has begun to overlap, one a trigger and one with a Rigidbody (or under one).</summary>
         internal static void UpdateTriggers()
         {
             List<(Collider collider, Box box, Rigidbody body)> live = new List<(Collider, Box, Rigidbody)>();

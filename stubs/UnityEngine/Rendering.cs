@@ -34,11 +34,6 @@ namespace UnityEngine
             bools[id] = value;
         }
 
-        public void SetBool(string name, bool value)
-        {
-            SetBool(StringToHash(name), value);
-        }
-
         public bool GetBool(int id)
         {
             return bools.TryGetValue(id, out bool value) && value;
@@ -52,18 +47,6 @@ namespace UnityEngine
 
     public class Shader : Object
     {
-        private static readonly Dictionary<string, Shader> found = new Dictionary<string, Shader>();
-
-        /// <summary>The shader of that name: every name is one here, the same object each time.</summary>
-        public static Shader Find(string name)
-        {
-            if (!found.TryGetValue(name, out Shader shader))
-            {
-                shader = new Shader { name = name };
-                found[name] = shader;
-            }
-            return shader;
-        }
     }
 
     public class Material : Object
@@ -73,12 +56,6 @@ namespace UnityEngine
 
         public Material()
         {
-        }
-
-        public Material(Shader shader)
-        {
-            this.shader = shader;
-            name = shader != null ? shader.name : "";
         }
 
         /// <summary>A copy of the source's name, colour and shader.</summary>
@@ -122,11 +99,6 @@ namespace UnityEngine
                 }
                 return _shared;
             }
-            set
-            {
-                _shared = value;
-                ownsInstance = true;
-            }
         }
     }
 
@@ -134,19 +106,13 @@ namespace UnityEngine
     {
     }
 
-    /// <summary>Keeps the line's points; two at the start, as Unity gives.</summary>
+    /// <summary>Keeps the line's two points (Unity's default count).</summary>
     public class LineRenderer : Renderer
     {
         [NonSerialized]
         private Vector3[] positions = new Vector3[2];
 
         public bool useWorldSpace = true;
-
-        public int positionCount
-        {
-            get { return positions.Length; }
-            set { Array.Resize(ref positions, Math.Max(0, value)); }
-        }
 
         public void SetPosition(int index, Vector3 position)
         {
@@ -205,8 +171,6 @@ namespace UnityEngine
 
     public enum TransparencySortMode
     {
-        Default,
-        Perspective,
         Orthographic
     }
 
@@ -222,9 +186,8 @@ namespace UnityEngine
             get { return Engine.ActiveComponents<Camera>().FirstOrDefault(c => c.enabled && c.CompareTag("MainCamera")); }
         }
 
-        /// <summary>A pinhole camera over a 1280 x 720 screen with a vertical field of view of
-        /// fieldOfView degrees: the point at that screen pixel (from the bottom left), position.z world
-        /// units in front of the camera.</summary>
+        /// <summary>A pinhole camera over the screen with a vertical field of view of fieldOfView: the
+        /// point at that pixel (from the bottom left), position.z units in front of the camera.</summary>
         public Vector3 ScreenToWorldPoint(Vector3 position)
         {
             float halfHeight = position.z * Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);

@@ -10,8 +10,6 @@ namespace UnityEngine.SocialPlatforms
     {
         string id { get; }
 
-        string userName { get; }
-
         bool authenticated { get; }
 
         void Authenticate(Action<bool> callback);
@@ -65,11 +63,6 @@ namespace UnityEngine.SocialPlatforms
             public string id
             {
                 get { return "0"; }
-            }
-
-            public string userName
-            {
-                get { return ""; }
             }
 
             public bool authenticated

@@ -26,16 +26,6 @@ namespace UnityEngine.Events
             listeners.Add(call);
         }
 
-        public void RemoveListener(UnityAction call)
-        {
-            listeners.Remove(call);
-        }
-
-        public void RemoveAllListeners()
-        {
-            listeners.Clear();
-        }
-
         /// <summary>Calls the listeners in the order they were added; those added meanwhile wait for
         /// the next call.</summary>
         public void Invoke()
@@ -89,7 +79,6 @@ namespace UnityEngine.UI
         // Not copied by Instantiate: a copy starts with no listeners of its own.
         [System.NonSerialized]
         private ButtonClickedEvent _onClick = new ButtonClickedEvent();
-        private Image _image;
 
         /// <summary>The host's click runs onClick only while this is true.</summary>
         public bool interactable = true;
@@ -97,14 +86,12 @@ namespace UnityEngine.UI
         public ButtonClickedEvent onClick
         {
             get { return _onClick; }
-            set { _onClick = value; }
         }
 
-        /// <summary>The button's target image: the one set, else the Image on the button's object.</summary>
+        /// <summary>The button's target image: the Image on the button's object.</summary>
         public Image image
         {
-            get { return _image != null ? _image : GetComponent<Image>(); }
-            set { _image = value; }
+            get { return GetComponent<Image>(); }
         }
     }
 

@@ -28,11 +28,6 @@ namespace UnityEngine
             fetch.Wait();
         }
 
-        public bool isDone
-        {
-            get { return done; }
-        }
-
         /// <summary>Null while running and on success; the reason on failure, timeout or a non-2xx status.</summary>
         public string error
         {

@@ -2,8 +2,8 @@
 // Application.ExternalEval and Application.ExternalCall. Kongregate's initAPI answers on the next
 // frame by sending "<id>|<name>|<token>" to the named object's method, for the user named by the
 // environment variable KONGREGATE_USER (a guest, id 0, when unset); kongregate.stats.submit keeps
-// the statistic and logs it; console.log logs. Other scripts and functions are ignored, as a page
-// without them would. Written for this project from the game's calls.
+// the statistic and logs it; console.log logs; the rest is ignored. Written for this project from
+// the game's calls.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
