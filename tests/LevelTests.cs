@@ -186,6 +186,7 @@ public class LevelTests
         Assert.DoesNotContain("button OptionsBtn", shown);
         shown = game.Run("wait 1.2", "show");
         Assert.Contains("text ResultMainText: You are dead!", shown);
+        Assert.True(Handler.InnerPlayerWrapper.localPosition == new Vector3(0f, 0.175f, 0f));
         Assert.Contains("text ResultMiddleColumn: Your result\\nMod : 0\\nTime : ", shown);
         Assert.True(SavesManager.GetTotalTime() > 3f);
         Assert.Contains("stepper Stepper (1)", game.Run("call UiRoundScript RestartBtnClicked", "wait 0.2", "show"));

@@ -110,7 +110,11 @@ public class MenuTests
         Assert.Contains("button SignInBtn", game.Run("call UiPreviewScript OkBtnClicked", "show"));
         Assert.Contains("scene: 0_levels", game.Run("call UiPreviewScript ReturnBtnClicked", "wait 0.5", "show"));
         game.Run("click Level1", "wait 0.5");
+        GoogleMobileAds.Api.BannerView banner = new GoogleMobileAds.Api.BannerView();
+        AdsScript.Instance.BannerView = banner;
+        banner.Show();
         Assert.Contains("text LoadingText: Loading...", game.Run("call UiPreviewScript GoBtnClicked", "show"));
+        Assert.False(banner.IsShown);
         game.Run("wait 0.5");
         Assert.Equal("1.1", Application.loadedLevelName);
     }
