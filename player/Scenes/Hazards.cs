@@ -22,9 +22,7 @@ public static partial class Scenes
         // Timed spikes: up for 3 s, then down 1.5 s and up 2 s in turn
         GameObject spikes = Obj("TimedSpikes", Stepper("Stepper (9)", board, 2, 0));
         spikes.transform.localPosition = new Vector3(0f, 0.25f, 0f);
-        BoxCollider spikesBox = spikes.AddComponent<BoxCollider>();
-        spikesBox.size = new Vector3(0.8f, 0.4f, 0.8f);
-        spikesBox.isTrigger = true;
+        Trigger(spikes, new Vector3(0.8f, 0.4f, 0.8f));
         Mesh(spikes);
         spikes.AddComponent<AudioSource>();
         TimeTrap trap = spikes.AddComponent<TimeTrap>();
@@ -52,16 +50,12 @@ public static partial class Scenes
         Mine("CannonMine", board, new Vector3(3f, 0.15f, 5f));
         GameObject bullet = Obj("Bullet");
         Mesh(bullet);
-        BoxCollider bulletBox = bullet.AddComponent<BoxCollider>();
-        bulletBox.size = new Vector3(0.2f, 0.2f, 0.2f);
-        bulletBox.isTrigger = true;
+        Trigger(bullet, new Vector3(0.2f, 0.2f, 0.2f));
         Audio(bullet, "bulletExplosion");
         bullet.AddComponent<Rigidbody>();
         bullet.AddComponent<BulletScript>();
         GameObject bulletCollision = Obj("BulletCollision", bullet);
-        BoxCollider collisionBox = bulletCollision.AddComponent<BoxCollider>();
-        collisionBox.size = new Vector3(0.3f, 0.3f, 0.3f);
-        collisionBox.isTrigger = true;
+        Trigger(bulletCollision, new Vector3(0.3f, 0.3f, 0.3f));
         bulletCollision.AddComponent<BulletCollision>();
         BulletPoolerScript pooler = Add<BulletPoolerScript>("BulletPooler");
         pooler.pooledObject = Engine.MakePrefab(bullet);
@@ -122,9 +116,7 @@ public static partial class Scenes
     {
         GameObject mine = Obj(name, parent, "Destroyable");
         mine.transform.position = position;
-        BoxCollider box = mine.AddComponent<BoxCollider>();
-        box.size = new Vector3(0.3f, 0.3f, 0.3f);
-        box.isTrigger = true;
+        Trigger(mine, new Vector3(0.3f, 0.3f, 0.3f));
         Mesh(mine);
         mine.AddComponent<AudioSource>();
         mine.AddComponent<KillPlayerOnTriggerDesObj>();

@@ -52,9 +52,7 @@ public static partial class Scenes
         barrier.AddComponent<BoxCollider>().size = new Vector3(0.1f, 0.5f, 0.9f);
         GameObject spikes = Obj("Spikes", Stepper("Stepper (8)", board, -1, 4));
         spikes.transform.localPosition = new Vector3(0f, 0.25f, 0f);
-        BoxCollider spikesCollider = spikes.AddComponent<BoxCollider>();
-        spikesCollider.size = new Vector3(0.8f, 0.4f, 0.8f);
-        spikesCollider.isTrigger = true;
+        Trigger(spikes, new Vector3(0.8f, 0.4f, 0.8f));
         spikes.AddComponent<KillPlayerOnTrigger>();
         Hazards(board);
 

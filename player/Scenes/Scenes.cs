@@ -97,6 +97,14 @@ public static partial class Scenes
         return script;
     }
 
+    /// <summary>A trigger BoxCollider of that size on the object.</summary>
+    public static void Trigger(GameObject go, Vector3 size)
+    {
+        BoxCollider box = go.AddComponent<BoxCollider>();
+        box.size = size;
+        box.isTrigger = true;
+    }
+
     /// <summary>An AudioSource holding a blank clip of that length.</summary>
     public static AudioSource Audio(GameObject go, string clipName, float length = 0.1f)
     {

@@ -37,9 +37,7 @@ public static partial class Scenes
     {
         GameObject trigger = Obj(name, parent);
         trigger.transform.position = new Vector3(0f, 0.25f, z);
-        BoxCollider box = trigger.AddComponent<BoxCollider>();
-        box.size = new Vector3(0.3f, 0.3f, 0.3f);
-        box.isTrigger = true;
+        Trigger(trigger, new Vector3(0.3f, 0.3f, 0.3f));
         trigger.AddComponent<TutorialTrigger>();
         return trigger;
     }
