@@ -13,8 +13,14 @@ public sealed class GameRun : IDisposable
     public const string Up = "hold UpArrow 0.1", Down = "hold DownArrow 0.1", Left = "hold LeftArrow 0.1", Right = "hold RightArrow 0.1",
         Step = "wait 0.8", Turn = "wait 1.3", W = "hold W 0.1", S = "hold S 0.1", A = "hold A 0.1", D = "hold D 0.1";
 
-    /// <summary>From the main menu to level 1's preview.</summary>
-    public static readonly string[] ToPreview = { "call UiMenuScript PlayBtnClicked", "wait 0.5", "click Level1", "wait 0.5" };
+    /// <summary>Turns the tutorial option off in the main menu's options.</summary>
+    public static readonly string[] TutorialOff = { "click OptionsBtn", "click TutorialBtn", "click ReturnBtn" };
+
+    /// <summary>From the main menu's start to the level select, once the play button is up.</summary>
+    public static readonly string[] ToLevels = { "wait 1.1", "click PlayBtn", "wait 0.5" };
+
+    /// <summary>From the main menu's start to level 1's preview.</summary>
+    public static readonly string[] ToPreview = ToLevels.Concat(new[] { "click Level1", "wait 0.5" }).ToArray();
 
     private readonly StringWriter output = new StringWriter();
     private readonly string prefsFile;
@@ -43,10 +49,10 @@ public sealed class GameRun : IDisposable
         GameRun game = new GameRun(playGamesUser: user);
         if (!tutorial)
         {
-            game.Run("call UiMenuScript OptionsBtnClicked", "call UiMenuScript TutorialBtnClicked", "call UiMenuScript ReturnOptionsBtnClicked");
+            game.Run(TutorialOff);
         }
         game.Run(ToPreview);
-        game.Run(user == null ? "wait 0" : "call UiPreviewScript GooglePlayBtnClicked", "call UiPreviewScript GoBtnClicked");
+        game.Run(user == null ? "wait 0" : "click SignInBtn", "click GoBtn");
         for (int i = 0; i < 100 && Application.loadedLevelName != "1.1"; i++)
         {
             game.Run("wait 0.02");

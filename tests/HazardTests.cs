@@ -69,7 +69,7 @@ public class HazardTests
     public void ThePlatformMovesOnlyAfterThePreviewAndTurnsAtItsEnd()
     {
         using GameRun game = Level1();
-        game.Run(Walk(Up, 6, Step, "call UiRoundScript NextBtnClicked", "wait 2"));
+        game.Run(Walk(Up, 6, Step, "click NextBtn", "wait 2"));
         Transform platform = GameObject.Find("MovingPlatform").transform;
         Assert.Equal(0f, platform.position.z);
         Assert.Same(Camera.main.transform, Object.FindObjectOfType<BoardManager>().ObjectDistChecking);

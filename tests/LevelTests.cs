@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 using static GameRun;
@@ -131,13 +132,13 @@ public class LevelTests
         game.Run("wait 0.1");
         Transform cam = Camera.main.transform;
         Vector3 start = cam.position;
-        game.Run("call UiRoundScript CameraModeClicked", "mouse 600 300 down", "mouse 700 300 down", "mouse 700 300 up");
+        game.Run("click CameraModeBtn", "mouse 600 300 down", "mouse 700 300 down", "mouse 700 300 up");
         Assert.NotEqual(start.x, cam.position.x, 1);
         float distance = cam.position.magnitude;
         Assert.Contains("button CameraModeBtn\n", game.Run("scroll 1", Up, Step, "show"));
         Assert.True(cam.position.magnitude < distance);
         Assert.Contains("stepper Stepper (1)", game.Run("show"));
-        Assert.Contains("button CameraModeBtn (not interactable)", game.Run("call UiRoundScript CameraModeClicked", "show"));
+        Assert.Contains("button CameraModeBtn (not interactable)", game.Run("click CameraModeBtn", "show"));
         game.Run("wait 1.5");
         Assert.True(Vector3.Distance(start, cam.position) < 0.001f);
         Assert.Contains("stepper Stepper (2)", game.Run(Up, Step, "show"));
@@ -147,7 +148,7 @@ public class LevelTests
     public void ThePreviewFliesOverTheBoardBeforeInputAndButtonsStart()
     {
         using GameRun game = Level1();
-        game.Run(Walk(Up, 6, Step, "call UiRoundScript NextBtnClicked", "wait 0.2"));
+        game.Run(Walk(Up, 6, Step, "click NextBtn", "wait 0.2"));
         string shown = game.Run(Up, "wait 1", "show");
         Assert.DoesNotContain("button", shown);
         Assert.Contains("stepper Stepper (1)", shown);
@@ -168,10 +169,10 @@ public class LevelTests
         Assert.Contains("success", AudioSource.Played);
         Assert.Equal(1, SavesManager.ClearedLevelsCount());
         Assert.True(SavesManager.GetTotalTime() > 5f);
-        shown = game.Run("call UiRoundScript GooglePlayPlatformClicked", "show");
+        shown = game.Run("click GooglePlayBtn", "show");
         Assert.Contains("text MessageTextResults: Sign in failed", shown);
-        Assert.Contains("text ResultMainText", game.Run("call UiRoundScript OkBtnClicked", "show"));
-        Assert.Contains("scene: 1.2", game.Run("call UiRoundScript NextBtnClicked", "wait 0.2", "show"));
+        Assert.Contains("text ResultMainText", game.Run("click OkBtn", "show"));
+        Assert.Contains("scene: 1.2", game.Run("click NextBtn", "wait 0.2", "show"));
     }
 
     [Fact]
@@ -189,27 +190,28 @@ public class LevelTests
         Assert.True(Handler.InnerPlayerWrapper.localPosition == new Vector3(0f, 0.175f, 0f));
         Assert.Contains("text ResultMiddleColumn: Your result\\nMod : 0\\nTime : ", shown);
         Assert.True(SavesManager.GetTotalTime() > 3f);
-        Assert.Contains("stepper Stepper (1)", game.Run("call UiRoundScript RestartBtnClicked", "wait 0.2", "show"));
+        Assert.Contains("stepper Stepper (1)", game.Run("click ResultsRestartBtn", "wait 0.2", "show"));
     }
 
     [Fact]
     public void ThePauseMenuPausesSwitchesSoundResumesRestartsAndGoesBackToTheLevels()
     {
         using GameRun game = Level1();
-        string shown = game.Run("wait 0.1", "call UiRoundScript OptionsBtnClicked", "show");
+        string shown = game.Run("wait 0.1", "click OptionsBtn", "show");
         Assert.Contains("button ResumeBtn", shown);
         Assert.DoesNotContain("CameraModeBtn", shown);
         Assert.Contains("timeScale 0", shown);
-        Assert.Contains("text SoundBtn: Sound: OFF", game.Run("call UiRoundScript SoundBtnClicked", "show"));
+        Assert.Contains("text SoundBtn: Sound: OFF", game.Run("click SoundBtn", "show"));
         Assert.Equal(0f, AudioListener.volume);
-        Assert.Contains("text SoundBtn: Sound: ON", game.Run("call UiRoundScript SoundBtnClicked", "show"));
-        shown = game.Run("call UiRoundScript ResumeBtnClicked", "show");
+        Assert.Contains("text SoundBtn: Sound: ON", game.Run("click SoundBtn", "show"));
+        shown = game.Run("click ResumeBtn", "show");
         Assert.Contains("button CameraModeBtn", shown);
         Assert.Contains("timeScale 1", shown);
-        game.Run(Up, Step, "call UiRoundScript OptionsBtnClicked", "call UiRoundScript RestartWithUpdateBtnClicked", "wait 0.1");
+        Assert.Contains("no active button ResumeBtn", game.Run("click ResumeBtn"));
+        game.Run(Up, Step, "click OptionsBtn", "click RestartBtn", "wait 0.1");
         Assert.Contains("stepper Stepper (1) modifications 0 timeScale 1", game.Run("show"));
         Assert.True(SavesManager.GetTotalTime() > 0.5f);
-        game.Run("call UiRoundScript OptionsBtnClicked", "call UiRoundScript BackToMenuWithUpdateBtnClicked", "wait 0.1");
+        game.Run("click OptionsBtn", "click LevelsBtn", "wait 0.1");
         Assert.Contains("scene: 0_levels", game.Run("show"));
     }
 
@@ -234,14 +236,15 @@ public class LevelTests
         string prefs;
         using (GameRun game = Level1())
         {
+            // The round always hides its exit button; the call is what the button would do.
             game.Run(Walk(Up, 6, Step, "call UiRoundScript ExitGameWithUpdateBtnClicked", "wait 1"));
             Assert.True(Engine.HasQuit);
             prefs = game.Keep();
         }
         using (GameRun game = new GameRun(prefs))
         {
-            Assert.Contains("button Level2\n", game.Run("call UiMenuScript PlayBtnClicked", "wait 0.5", "show"));
-            game.Run("click Level1", "wait 0.5", "call UiPreviewScript GoBtnClicked", "wait 0.5");
+            Assert.Contains("button Level2\n", game.Run(ToLevels.Append("show").ToArray()));
+            game.Run("click Level1", "wait 0.5", "click GoBtn", "wait 0.5");
             Assert.True(SavesManager.GetTotalTime() > 2 * SavesManager.Load().MapDataList[0].time);
             game.Run(W, Turn, S, Turn);
             string shown = game.Run(Walk(Up, 6, Step, "show"));

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -14,12 +15,13 @@ public class MenuTests
         UiMenuScript menu = Object.FindObjectOfType<UiMenuScript>();
         Assert.Equal((Color.white, Vector3.one), (menu.playImg.color, menu.sunImage.transform.localScale));
         Assert.NotNull(GameObject.Find("KongregateAPI(Clone)"));
-        string shown = game.Run("call UiMenuScript HelpBtnClicked", "show");
+        string shown = game.Run("click HelpBtn", "show");
         Assert.Contains("text PleaseWaitText: Please wait...", shown);
         Assert.DoesNotContain("button HelpBtn", shown);
         Assert.Contains("buttonClick", AudioSource.Played);
         Assert.Contains("scene: 0_help", game.Run("wait 0.5", "show"));
-        game.Run("call UiHelpScript ReturnBtnClicked", "wait 0.5", "call UiMenuScript QuitBtnClicked", "wait 1");
+        // The menu hides its quit button; the call is what the button would do.
+        game.Run("click ReturnBtn", "wait 0.5", "call UiMenuScript QuitBtnClicked", "wait 1");
         Assert.True(Engine.HasQuit);
     }
 
@@ -32,19 +34,17 @@ public class MenuTests
             UiMenuScript menu = Object.FindObjectOfType<UiMenuScript>();
             menu.OptionsBtnClicked();
             Assert.Equal("Checking internet connection...", menu.googlePlayOption.text);
-            string shown = game.Run("wait 0.1", "call UiMenuScript TutorialBtnClicked", "call UiMenuScript MusicBtnClicked",
-                "call UiMenuScript SoundBtnClicked", "show");
+            string shown = game.Run("wait 0.1", "click TutorialBtn", "click MusicOptionBtn", "click SoundBtn", "show");
             Assert.Contains("text GooglePlayOption: No internet connention", shown);
             Assert.Contains("button GooglePlayBtn (not interactable)", shown);
             Assert.Contains("text ControlsOption: wsad", shown);
             Assert.Contains("button MusicOptionBtn (not interactable)", shown);
-            Assert.Contains("Failed to login", game.Run("call UiMenuScript GooglePlayBtnClicked", "show"));
-            game.Run("click GooglePlatformMessageBtn", "call UiMenuScript ReturnOptionsBtnClicked");
+            Assert.Contains("no active button GooglePlayBtn", game.Run("click GooglePlayBtn", "click ReturnBtn"));
             Assert.Equal(0f, AudioListener.volume);
             prefs = game.Keep();
         }
         using GameRun again = new GameRun(prefs);
-        string options = again.Run("call UiMenuScript OptionsBtnClicked", "show");
+        string options = again.Run("click OptionsBtn", "show");
         Assert.Contains("text TutorialOption: Off", options);
         Assert.Contains("text SoundOption: Off", options);
         Assert.Contains("text MusicOptionBtnText: Off", options);
@@ -66,7 +66,7 @@ public class MenuTests
     public void LevelSelectOnANewSaveOpensOnlyTheFirstLevel()
     {
         using GameRun game = new GameRun();
-        string shown = game.Run("call UiMenuScript PlayBtnClicked", "wait 0.5", "show");
+        string shown = game.Run(ToLevels.Append("show").ToArray());
         Assert.Contains("button Level2 (not interactable)", shown);
         Assert.DoesNotContain("button Level1 (", shown);
         Assert.DoesNotContain("button BackBtn", shown);
@@ -87,16 +87,17 @@ public class MenuTests
         using GameRun game = new GameRun();
         SaveData save = Clear(1, 20);
         save.AchiUnlocked.Add(AchievementsManager.HalfwayId);
-        string shown = game.Run("call UiMenuScript PlayBtnClicked", "wait 0.5", "show");
+        string shown = game.Run(ToLevels.Append("show").ToArray());
         Assert.Contains("button Level20\n", shown.Replace("\r", ""));
         Assert.Contains("button BackBtn", shown);
         Assert.DoesNotContain("button NextBtn", shown);
+        // The debug buttons are hidden outside debug mode; the calls are what they would do.
         game.Run("call UiLevelsScript ResetAchievementsClick", "call UiLevelsScript ResetBestScoreReported");
         Assert.Empty(save.AchiUnlocked);
         Assert.All(save.MapDataList, m => Assert.Equal(0f, m.bestReportedScore));
         game.Run("call UiLevelsScript DeleteSavesClick");
         Assert.False(PlayerPrefs.HasKey("androidSteppers"));
-        Assert.Contains("scene: 0_main", game.Run("call UiLevelsScript ReturnBtnClicked", "wait 0.5", "show"));
+        Assert.Contains("scene: 0_main", game.Run("click ReturnBtn", "wait 0.5", "show"));
     }
 
     [Fact]
@@ -104,16 +105,16 @@ public class MenuTests
     {
         using GameRun game = new GameRun();
         game.Run(ToPreview);
-        string shown = game.Run("call UiPreviewScript GooglePlayBtnClicked", "show");
+        string shown = game.Run("click SignInBtn", "show");
         Assert.Contains("text MessageText: Sign in failed", shown);
         Assert.Contains("button OkBtn", shown);
-        Assert.Contains("button SignInBtn", game.Run("call UiPreviewScript OkBtnClicked", "show"));
-        Assert.Contains("scene: 0_levels", game.Run("call UiPreviewScript ReturnBtnClicked", "wait 0.5", "show"));
+        Assert.Contains("button SignInBtn", game.Run("click OkBtn", "show"));
+        Assert.Contains("scene: 0_levels", game.Run("click ReturnBtn", "wait 0.5", "show"));
         game.Run("click Level1", "wait 0.5");
         GoogleMobileAds.Api.BannerView banner = new GoogleMobileAds.Api.BannerView();
         AdsScript.Instance.BannerView = banner;
         banner.Show();
-        Assert.Contains("text LoadingText: Loading...", game.Run("call UiPreviewScript GoBtnClicked", "show"));
+        Assert.Contains("text LoadingText: Loading...", game.Run("click GoBtn", "show"));
         Assert.False(banner.IsShown);
         game.Run("wait 0.5");
         Assert.Equal("1.1", Application.loadedLevelName);
@@ -125,45 +126,45 @@ public class MenuTests
         using GameRun game = new GameRun(playGamesUser: "ann");
         SavesManager.Load().MapDataList.Add(new MapData { name = "1.1", modifications = 2, time = 3.5f });
         game.Run(ToPreview);
-        string shown = game.Run("call UiPreviewScript GooglePlayBtnClicked", "show");
+        string shown = game.Run("click SignInBtn", "show");
         Assert.Contains("text BestScoreText: 2350", shown);
         Assert.Contains("button LeaderboardBtn", shown);
         Assert.DoesNotContain("button SignInBtn", shown);
         Assert.Equal(2350f, SavesManager.Load().MapDataList[0].bestReportedScore);
-        Assert.Contains("leaderboard LEADERBOARD_ID_1_1: 2350", game.Run("call UiPreviewScript ShowLeaderboardBtnClicked"));
+        Assert.Contains("leaderboard LEADERBOARD_ID_1_1: 2350", game.Run("click LeaderboardBtn"));
     }
 
     [Fact]
     public void HelpPagesWrapAndSkipTheMobilePanel()
     {
         using GameRun game = new GameRun();
-        Assert.Contains("text PanelControlsText", game.Run("call UiMenuScript HelpBtnClicked", "wait 0.5", "show"));
+        Assert.Contains("text PanelControlsText", game.Run("click HelpBtn", "wait 0.5", "show"));
         Assert.Contains("text PanelHazardsText", game.Run("click BackBtn", "show"));
         string shown = game.Run("click NextBtn", "click NextBtn", "show");
         Assert.Contains("text PanelSteppersText", shown);
         Assert.DoesNotContain("Mobile", shown + game.Run("click NextBtn", "click NextBtn", "show"));
-        Assert.Contains("scene: 0_main", game.Run("call UiHelpScript ReturnBtnClicked", "wait 0.5", "show"));
+        Assert.Contains("scene: 0_main", game.Run("click ReturnBtn", "wait 0.5", "show"));
     }
 
     [Fact]
     public void AchievementsShowProgressDescriptionsPanelsAndAFailedSignIn()
     {
         using GameRun game = new GameRun();
-        string shown = game.Run("call UiMenuScript AchiBtnClicked", "wait 0.5", "call UiAchiementsScript AchiHalfwayClicked", "show");
+        string shown = game.Run("click AchievementsBtn", "wait 0.5", "click HalfwayAchi", "show");
         Assert.Contains("text TotalScoreText: COMPLETED\\nLEVELS\\n0 / 20", shown);
         Assert.Contains("text TotalRotationText: TOTAL\\nROTATIONS\\n0", shown);
         Assert.Contains("text TotalTimeText: TOTAL\\nTIME\\n0 s", shown);
         Assert.Contains("text AchiDescriptionText: Complete 10 levels", shown);
         Assert.Equal(0.8f, GameObject.Find("HalfwayAchi").transform.localScale.x, 3);
-        shown = game.Run("call UiAchiementsScript ToggleGooglePlaySection", "call UiAchiementsScript GooglePlayBtnClicked", "wait 0.1", "show");
+        shown = game.Run("click GooglePlayToggleBtn", "click SignInBtn", "wait 0.1", "show");
         Assert.True(Object.FindObjectOfType<UiAchiementsScript>().GooglePlayToggleOutlineEffect.enabled);
         Assert.DoesNotContain("TotalScoreText", shown);
         Assert.Contains("text MessageText: Sign in failed", shown);
         Assert.DoesNotContain("button ReturnBtn", shown);
-        shown = game.Run("call UiAchiementsScript OkBtnClicked", "show");
+        shown = game.Run("click OkBtn", "show");
         Assert.Contains("button SignInBtn", shown);
         Assert.Contains("button ReturnBtn", shown);
-        Assert.Contains("scene: 0_main", game.Run("call UiAchiementsScript ReturnBtnClicked", "wait 0.5", "show"));
+        Assert.Contains("scene: 0_main", game.Run("click ReturnBtn", "wait 0.5", "show"));
     }
 
     [Fact]
@@ -174,17 +175,16 @@ public class MenuTests
         save.TotalRotationCount = 2500;
         save.TotalTimeInGame = 125f;
         save.AchiUnlocked.Add(AchievementsManager.PracticeMakesPerfectId);
-        string shown = game.Run("call UiMenuScript AchiBtnClicked", "wait 0.5", "show");
+        string shown = game.Run("click AchievementsBtn", "wait 0.5", "show");
         Assert.Contains("TOTAL\\nSCORE\\n22000", shown);
         Assert.Contains("ROTATIONS\\n2500", shown);
         Assert.Contains("TIME\\n2 m, 5 s", shown);
         Assert.True(GameObject.Find("ScoreAchi").GetComponent<Image>().color.g >= 1f);
-        game.Run("call UiAchiementsScript ToggleGooglePlaySection", "call UiAchiementsScript GooglePlayBtnClicked", "wait 0.2");
+        game.Run("click GooglePlayToggleBtn", "click SignInBtn", "wait 0.2");
         Assert.Equal(5, GooglePlayGames.PlayGamesPlatform.Instance.ReportedProgress.Count);
         Assert.Equal(5, save.AchiReported.Count);
         Assert.Equal(22000, save.BestOverallScoreReported);
-        shown = game.Run("call UiAchiementsScript ShowGlobalLeaderboardBtnClicked", "call UiAchiementsScript ShowLeaderboardsBtnClicked",
-            "call UiAchiementsScript ShowAchievementsClicked", "show");
+        shown = game.Run("click ShowGlobalLeaderboardBtn", "click ShowLeaderboardsBtn", "click ShowAchievementsBtn", "show");
         Assert.Equal(2, shown.Split("leaderboard LEADERBOARD_ID_GLOBAL: 22000").Length - 1);
         Assert.Contains("achievement ACHIEVEMENT_ID_HALFWAY: 100%", shown);
         Assert.Contains("button ShowAchievementsBtn", shown);

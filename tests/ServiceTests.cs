@@ -78,23 +78,26 @@ public class ServiceTests
     [Fact]
     public void OptionsSignInAndOffOnceTheInternetCheckFindsItsMarkerInThePagesFirst80Characters()
     {
-        using GameRun game = new GameRun(playGamesUser: "ann");
+        using GameRun game = new GameRun();
         UiMenuScript menu = UnityEngine.Object.FindObjectOfType<UiMenuScript>();
-        const string body = "<html itemscope itemtype=\"http://schema.org/WebPage\"></html>", close = "call UiMenuScript ReturnOptionsBtnClicked";
+        const string body = "<html itemscope itemtype=\"http://schema.org/WebPage\"></html>", close = "click ReturnBtn";
         using (LocalPage page = new LocalPage(body))
         {
-            Assert.Contains("text GooglePlayOption: Sign in", game.Run("call UiMenuScript OptionsBtnClicked", "wait 0.1", "show"));
+            Assert.Contains("text GooglePlayOption: Sign in", game.Run("click OptionsBtn", "wait 0.1", "show"));
             Assert.True(menu.googlePlayButton.interactable);
             Assert.StartsWith("GET http://google.com/ HTTP/1.1", page.Request);
-            Assert.Contains("text GooglePlayOption: Sign off", game.Run("call UiMenuScript GooglePlayBtnClicked", "show"));
+            Assert.Contains("text GooglePlayPlatformText: Failed to login", game.Run("click GooglePlayBtn", "show"));
+            Assert.Contains("button GooglePlayBtn", game.Run("click GooglePlatformMessageBtn", "show"));
+            Environment.SetEnvironmentVariable("PLAY_GAMES_USER", "ann");
+            Assert.Contains("text GooglePlayOption: Sign off", game.Run("click GooglePlayBtn", "show"));
             Assert.True(Social.localUser.authenticated);
-            Assert.Contains("text GooglePlayOption: Sign off", game.Run(close, "call UiMenuScript OptionsBtnClicked", "wait 0.1", "show"));
+            Assert.Contains("text GooglePlayOption: Sign off", game.Run(close, "click OptionsBtn", "wait 0.1", "show"));
         }
-        Assert.Contains("text GooglePlayOption: Sign in", game.Run("call UiMenuScript GooglePlayBtnClicked", "show"));
+        Assert.Contains("text GooglePlayOption: Sign in", game.Run("click GooglePlayBtn", "show"));
         Assert.False(Social.localUser.authenticated);
         using (new LocalPage(new string(' ', 60) + body))
         {
-            game.Run(close, "call UiMenuScript OptionsBtnClicked", "wait 0.1");
+            game.Run(close, "click OptionsBtn", "wait 0.1");
             Assert.Equal("No internet connention", menu.googlePlayOption.text);
             Assert.False(menu.googlePlayButton.interactable);
         }

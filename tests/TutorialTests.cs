@@ -1,4 +1,5 @@
 // J23 (level 1.1's tutorial) and J24 (achievements), played from the menus as a person would.
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -7,11 +8,11 @@ using static GameRun;
 
 public class TutorialTests
 {
-    private const string Ok = "call TutorialManager OkBtnClicked";
+    private const string Ok = "click TutorialOkBtn";
 
-    /// <summary>Leaves the round with that command, then opens the achievements screen from the main menu.</summary>
-    private static string[] ToAchievements(string leave) =>
-        new[] { leave, "wait 0.5", "call UiLevelsScript ReturnBtnClicked", "wait 0.5", "call UiMenuScript AchiBtnClicked", "wait 0.5" };
+    /// <summary>Leaves the round with those commands, then opens the achievements screen from the main menu.</summary>
+    private static string[] ToAchievements(params string[] leave) =>
+        leave.Concat(new[] { "wait 0.5", "click ReturnBtn", "wait 0.5", "click AchievementsBtn", "wait 0.5" }).ToArray();
 
     private static bool Unlocked(string image) => GameObject.Find(image).GetComponent<Image>().color.g >= 1f;
 
@@ -21,7 +22,8 @@ public class TutorialTests
         using GameRun game = Level1(true, "ann");
         string shown = game.Run("wait 0.5", "show");
         Assert.Contains("button ExitTutorialBtn", shown);
-        Assert.Contains("text TutorialText: You can move by using arrows", game.Run("call TutorialManager GoOnBtnClicked", "wait 0.1", "show"));
+        Assert.Contains("no active button TutorialOkBtn", game.Run(Ok));
+        Assert.Contains("text TutorialText: You can move by using arrows", game.Run("click GoOnBtn", "wait 0.1", "show"));
         Assert.Contains("press F", game.Run(Walk(Up, 1, "show")));
         shown = game.Run("hold F 0.1", "wait 1.2", "show");
         Assert.Contains("camera icon", shown);
@@ -39,7 +41,7 @@ public class TutorialTests
         Assert.DoesNotContain("TutorialText", game.Run(Ok, "show"));
         Assert.False(PlayerPrefsManager.IfTutorialOn());
         Assert.Contains(PracticeMakesPerfectId, SavesManager.Load().AchiReported);
-        game.Run(ToAchievements("call UiRoundScript BackToMenuWithUpdateBtnClicked"));
+        game.Run(ToAchievements("click OptionsBtn", "click LevelsBtn"));
         Assert.True(Unlocked("PracticeAchi"));
     }
 
@@ -47,10 +49,10 @@ public class TutorialTests
     public void TheOptionsHideAndRestoreTheHintAndLeavingTheTutorialFreesEveryControlAtOnce()
     {
         using GameRun game = Level1(true);
-        Assert.DoesNotContain("TutorialText", game.Run("call UiRoundScript OptionsBtnClicked", "show"));
-        Assert.Contains("text TutorialText: Welcome", game.Run("call UiRoundScript ResumeBtnClicked", "show"));
+        Assert.DoesNotContain("TutorialText", game.Run("click OptionsBtn", "show"));
+        Assert.Contains("text TutorialText: Welcome", game.Run("click ResumeBtn", "show"));
         Assert.Contains("position (0.0, 0.0, 0.0)", game.Run(Walk(Up, 1, "show")));
-        game.Run("call TutorialManager LeaveTutorialBtnClicked");
+        game.Run("click ExitTutorialBtn");
         string shown = game.Run(Walk(Up, 1, W, Turn, "hold F 0.1", "wait 1.2", "show"));
         Assert.DoesNotContain("TutorialText", shown);
         Assert.Contains("button CameraModeBtn", shown);
@@ -70,7 +72,7 @@ public class TutorialTests
         Assert.Equal(new[] { HalfwayId }, GooglePlayGames.PlayGamesPlatform.Instance.ReportedProgress.Keys);
         Assert.Contains(HalfwayId, save.AchiReported);
         Assert.DoesNotContain("AchievementText", game.Run("wait 5", "show"));
-        game.Run(ToAchievements("call UiRoundScript BackToMenuBtnClicked"));
+        game.Run(ToAchievements("click ResultsLevelsBtn"));
         Assert.True(Unlocked("HalfwayAchi"));
     }
 

@@ -136,19 +136,19 @@ public static partial class Scenes
     {
         GameObject canvas = Obj("RoundCanvas");
         UiRoundScript ui = canvas.AddComponent<UiRoundScript>();
-        ui.optionBtn = Button("OptionsBtn", canvas).gameObject;
-        ui.cameraModeBtn = Button("CameraModeBtn", canvas);
+        ui.optionBtn = Button("OptionsBtn", canvas, null, ui.OptionsBtnClicked).gameObject;
+        ui.cameraModeBtn = Button("CameraModeBtn", canvas, null, ui.CameraModeClicked);
         ui.cameraModeObj = ui.cameraModeBtn.gameObject;
         ui.cameraModeImg = ui.cameraModeBtn.GetComponent<Image>();
 
         ui.menuPanel = Obj("MenuPanel", canvas);
         ui.menuElements = Obj("MenuElements", ui.menuPanel);
-        Button("ResumeBtn", ui.menuElements, "Resume");
-        Button("RestartBtn", ui.menuElements, "Restart");
-        ui.soundOptionText = Button("SoundBtn", ui.menuElements).gameObject.AddComponent<Text>();
+        Button("ResumeBtn", ui.menuElements, "Resume", ui.ResumeBtnClicked);
+        Button("RestartBtn", ui.menuElements, "Restart", ui.RestartWithUpdateBtnClicked);
+        ui.soundOptionText = Button("SoundBtn", ui.menuElements, null, ui.SoundBtnClicked).gameObject.AddComponent<Text>();
         ui.soundOptionText.text = "Sound: ON";
-        Button("LevelsBtn", ui.menuElements, "Levels");
-        ui.exitGameObj = Button("ExitGameBtn", ui.menuElements, "Exit").gameObject;
+        Button("LevelsBtn", ui.menuElements, "Levels", ui.BackToMenuWithUpdateBtnClicked);
+        ui.exitGameObj = Button("ExitGameBtn", ui.menuElements, "Exit", ui.ExitGameWithUpdateBtnClicked).gameObject;
         ui.messageTextMenuObj = Inactive(Text("MessageTextMenu", ui.menuPanel, "Loading\nPlease wait...").gameObject);
 
         ui.resultsPanel = Obj("ResultsPanel", canvas);
@@ -157,15 +157,15 @@ public static partial class Scenes
         ui.resultLeftColumn = Text("ResultLeftColumn", ui.resultsScreenComponents);
         ui.resultMiddleColumn = Text("ResultMiddleColumn", ui.resultsScreenComponents);
         ui.resultRightColumn = Text("ResultRightColumn", ui.resultsScreenComponents);
-        ui.nextBtn = Button("NextBtn", ui.resultsScreenComponents, "Next").gameObject;
-        Button("ResultsRestartBtn", ui.resultsScreenComponents, "Restart");
-        Button("ResultsLevelsBtn", ui.resultsScreenComponents, "Levels");
-        ui.googlePlayBtn = Button("GooglePlayBtn", ui.resultsScreenComponents, "Sign in").gameObject;
+        ui.nextBtn = Button("NextBtn", ui.resultsScreenComponents, "Next", ui.NextBtnClicked).gameObject;
+        Button("ResultsRestartBtn", ui.resultsScreenComponents, "Restart", ui.RestartBtnClicked);
+        Button("ResultsLevelsBtn", ui.resultsScreenComponents, "Levels", ui.BackToMenuBtnClicked);
+        ui.googlePlayBtn = Button("GooglePlayBtn", ui.resultsScreenComponents, "Sign in", ui.GooglePlayPlatformClicked).gameObject;
         ui.googlePlaySection = Obj("GooglePlaySection", ui.resultsScreenComponents);
-        Button("LeaderboardBtn", ui.googlePlaySection, "Leaderboard");
+        Button("LeaderboardBtn", ui.googlePlaySection, "Leaderboard", ui.LeaderboardBtnClicked);
         ui.messageTextResults = Text("MessageTextResults", ui.resultsPanel, "Checking scores...\nPlease wait");
         ui.messageTextResultsObj = ui.messageTextResults.gameObject;
-        ui.okBtn = Button("OkBtn", ui.resultsPanel, "OK").gameObject;
+        ui.okBtn = Button("OkBtn", ui.resultsPanel, "OK", ui.OkBtnClicked).gameObject;
 
         ui.arrowsPanel = Obj("ArrowsPanel", canvas);
         Button("UpArrow", ui.arrowsPanel);

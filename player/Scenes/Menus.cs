@@ -1,6 +1,7 @@
 // The menu scenes, built with the objects, names and fields their scripts read.
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.UI;
 
 public static partial class Scenes
@@ -22,15 +23,15 @@ public static partial class Scenes
         GameObject canvas = Obj("Canvas");
         UiMenuScript menu = canvas.AddComponent<UiMenuScript>();
         menu.sunImage = Add<Image>("Sun", canvas);
-        menu.playBtn = Button("PlayBtn", canvas);
+        menu.playBtn = Button("PlayBtn", canvas, null, menu.PlayBtnClicked);
         menu.playImg = menu.playBtn.GetComponent<Image>();
         Inactive(menu.playBtn.gameObject);
 
         menu.backgroundButtonsCanvas = Obj("BackgroundButtonsCanvas", canvas);
-        Button("HelpBtn", menu.backgroundButtonsCanvas, "Help");
-        Button("AchievementsBtn", menu.backgroundButtonsCanvas, "Achievements");
-        Button("OptionsBtn", menu.backgroundButtonsCanvas, "Options");
-        menu.quitBtn = Button("QuitBtn", menu.backgroundButtonsCanvas, "Quit").gameObject;
+        Button("HelpBtn", menu.backgroundButtonsCanvas, "Help", menu.HelpBtnClicked);
+        Button("AchievementsBtn", menu.backgroundButtonsCanvas, "Achievements", menu.AchiBtnClicked);
+        Button("OptionsBtn", menu.backgroundButtonsCanvas, "Options", menu.OptionsBtnClicked);
+        menu.quitBtn = Button("QuitBtn", menu.backgroundButtonsCanvas, "Quit", menu.QuitBtnClicked).gameObject;
         UiSoundButtonScript sound = Add<UiSoundButtonScript>("SoundIcon", menu.backgroundButtonsCanvas);
         sound.SoundBtn = sound.gameObject.AddComponent<Button>();
         sound.SoundImg = sound.gameObject.AddComponent<Image>();
@@ -40,17 +41,17 @@ public static partial class Scenes
 
         menu.optionsCanvas = Obj("OptionsCanvas", canvas);
         menu.optionsButtons = Obj("OptionsButtons", menu.optionsCanvas);
-        menu.controlsOptionText = Button("ControlsBtn", menu.optionsButtons, "Controls").GetComponentInChildren<Text>();
+        menu.controlsOptionText = Button("ControlsBtn", menu.optionsButtons, "Controls", menu.ControlsBtnClicked).GetComponentInChildren<Text>();
         menu.controlsOption = Text("ControlsOption", menu.optionsButtons);
-        Button("TutorialBtn", menu.optionsButtons, "Tutorial");
+        Button("TutorialBtn", menu.optionsButtons, "Tutorial", menu.TutorialBtnClicked);
         menu.tutorialOption = Text("TutorialOption", menu.optionsButtons);
-        Button("SoundBtn", menu.optionsButtons, "Sound");
+        Button("SoundBtn", menu.optionsButtons, "Sound", menu.SoundBtnClicked);
         menu.soundOption = Text("SoundOption", menu.optionsButtons);
-        menu.musicOptionBtn = Button("MusicBtn", menu.optionsButtons, "Music");
-        menu.musicOptionBtn2 = Button("MusicOptionBtn", menu.optionsButtons, "On");
-        menu.googlePlayButton = Button("GooglePlayBtn", menu.optionsButtons, "Google Play");
+        menu.musicOptionBtn = Button("MusicBtn", menu.optionsButtons, "Music", menu.MusicBtnClicked);
+        menu.musicOptionBtn2 = Button("MusicOptionBtn", menu.optionsButtons, "On", menu.MusicBtnClicked);
+        menu.googlePlayButton = Button("GooglePlayBtn", menu.optionsButtons, "Google Play", menu.GooglePlayBtnClicked);
         menu.googlePlayOption = Text("GooglePlayOption", menu.optionsButtons);
-        Button("ReturnBtn", menu.optionsButtons, "Return");
+        Button("ReturnBtn", menu.optionsButtons, "Return", menu.ReturnOptionsBtnClicked);
         menu.googlePlayPlatformText = Text("GooglePlayPlatformText", menu.optionsCanvas);
         menu.googlePlatformMessageBtn = Button("GooglePlatformMessageBtn", menu.optionsCanvas, "OK");
 
@@ -101,11 +102,11 @@ public static partial class Scenes
         levels.AvaFrame = BlankSprite("AvaFrame");
         levels.BackBtn = Button("BackBtn", levels.uiCanvas, "<");
         levels.NextBtn = Button("NextBtn", levels.uiCanvas, ">");
-        Button("ReturnBtn", levels.uiCanvas, "Return");
+        Button("ReturnBtn", levels.uiCanvas, "Return", levels.ReturnBtnClicked);
         levels.canvasTest = Obj("CanvasTest", levels.uiCanvas);
-        Button("DeleteSavesBtn", levels.canvasTest, "Delete saves");
-        Button("ResetAchievementsBtn", levels.canvasTest, "Reset achievements");
-        Button("ResetBestScoreReportedBtn", levels.canvasTest, "Reset reported scores");
+        Button("DeleteSavesBtn", levels.canvasTest, "Delete saves", levels.DeleteSavesClick);
+        Button("ResetAchievementsBtn", levels.canvasTest, "Reset achievements", levels.ResetAchievementsClick);
+        Button("ResetBestScoreReportedBtn", levels.canvasTest, "Reset reported scores", levels.ResetBestScoreReported);
         levels.pleaseWaitText = Text("PleaseWaitText", canvas, "Please wait...").gameObject;
     }
 
@@ -123,14 +124,14 @@ public static partial class Scenes
         preview.bestScoreText = Text("BestScoreText", elements);
         preview.previewImage = Add<Image>("PreviewImage", elements);
         preview.goBackSection = Obj("GoBackSection", elements);
-        preview.StartBtn = Button("GoBtn", preview.goBackSection, "Go").gameObject;
-        preview.ReturnBtn = Button("ReturnBtn", preview.goBackSection, "Return").gameObject;
-        preview.signInBtn = Button("SignInBtn", elements, "Sign in").gameObject;
+        preview.StartBtn = Button("GoBtn", preview.goBackSection, "Go", preview.GoBtnClicked).gameObject;
+        preview.ReturnBtn = Button("ReturnBtn", preview.goBackSection, "Return", preview.ReturnBtnClicked).gameObject;
+        preview.signInBtn = Button("SignInBtn", elements, "Sign in", preview.GooglePlayBtnClicked).gameObject;
         preview.googlePlaySection = Inactive(Obj("GooglePlaySection", elements));
-        Button("LeaderboardBtn", preview.googlePlaySection, "Leaderboard");
+        Button("LeaderboardBtn", preview.googlePlaySection, "Leaderboard", preview.ShowLeaderboardBtnClicked);
         preview.infoSection = Obj("InfoSection", elements);
         preview.messageText = Text("MessageText", preview.infoSection);
-        preview.okBtn = Button("OkBtn", preview.infoSection, "OK").gameObject;
+        preview.okBtn = Button("OkBtn", preview.infoSection, "OK", preview.OkBtnClicked).gameObject;
         preview.internetConnectionSection = Inactive(Obj("InternetConnectionSection", elements));
         preview.internetConnectionText = Text("InternetConnectionText", preview.internetConnectionSection, "Checking internet connection...");
         preview.waitingText = Inactive(Text("WaitingText", canvas, "Please wait...").gameObject);
@@ -152,36 +153,36 @@ public static partial class Scenes
         achi.totalRotationText = Text("TotalRotationText", achi.StatsAchiPanel, "TOTAL\nROTATIONS\n{0}");
         achi.totalTimeText = Text("TotalTimeText", achi.StatsAchiPanel, "TOTAL\nTIME\n{0}");
         Color locked = new Color(0.3f, 0.3f, 0.3f);
-        achi.practiceAchiImg = AchievementImage("PracticeAchi", achi.StatsAchiPanel, locked);
-        achi.halfwayAchiImg = AchievementImage("HalfwayAchi", achi.StatsAchiPanel, locked);
-        achi.rotationAchiImg = AchievementImage("RotationAchi", achi.StatsAchiPanel, locked);
-        achi.finishAchiImg = AchievementImage("FinishAchi", achi.StatsAchiPanel, locked);
-        achi.scoreAchiImg = AchievementImage("ScoreAchi", achi.StatsAchiPanel, locked);
+        achi.practiceAchiImg = AchievementImage("PracticeAchi", achi.StatsAchiPanel, locked, achi.AchiPracticeClicked);
+        achi.halfwayAchiImg = AchievementImage("HalfwayAchi", achi.StatsAchiPanel, locked, achi.AchiHalfwayClicked);
+        achi.rotationAchiImg = AchievementImage("RotationAchi", achi.StatsAchiPanel, locked, achi.AchiRotationClicked);
+        achi.finishAchiImg = AchievementImage("FinishAchi", achi.StatsAchiPanel, locked, achi.AchiFinishClicked);
+        achi.scoreAchiImg = AchievementImage("ScoreAchi", achi.StatsAchiPanel, locked, achi.AchiScoreClicked);
         achi.achiDescriptionText = Text("AchiDescriptionText", achi.StatsAchiPanel);
 
         achi.GooglePlayPanel = Obj("GooglePlayPanel", elements);
-        achi.signInBtn = Button("SignInBtn", achi.GooglePlayPanel, "Sign in").gameObject;
+        achi.signInBtn = Button("SignInBtn", achi.GooglePlayPanel, "Sign in", achi.GooglePlayBtnClicked).gameObject;
         achi.googlePlaySection = Obj("GooglePlaySection", achi.GooglePlayPanel);
-        Button("ShowAchievementsBtn", achi.googlePlaySection, "Achievements");
-        Button("ShowLeaderboardsBtn", achi.googlePlaySection, "Leaderboards");
-        Button("ShowGlobalLeaderboardBtn", achi.googlePlaySection, "Global leaderboard");
+        Button("ShowAchievementsBtn", achi.googlePlaySection, "Achievements", achi.ShowAchievementsClicked);
+        Button("ShowLeaderboardsBtn", achi.googlePlaySection, "Leaderboards", achi.ShowLeaderboardsBtnClicked);
+        Button("ShowGlobalLeaderboardBtn", achi.googlePlaySection, "Global leaderboard", achi.ShowGlobalLeaderboardBtnClicked);
         achi.internetConnectionSection = Obj("InternetConnectionSection", achi.GooglePlayPanel);
         achi.internetConnectionText = Text("InternetConnectionText", achi.internetConnectionSection, "Checking internet connection...");
 
-        Button toggle = Button("GooglePlayToggleBtn", elements, "Google Play");
+        Button toggle = Button("GooglePlayToggleBtn", elements, "Google Play", achi.ToggleGooglePlaySection);
         achi.GooglePlayToggleOutlineEffect = toggle.gameObject.AddComponent<Outline>();
         achi.GooglePlayToggleOutlineEffect.enabled = false;
         achi.infoSection = Obj("InfoSection", elements);
         achi.messageText = Text("MessageText", achi.infoSection);
-        achi.okBtn = Button("OkBtn", achi.infoSection, "OK").gameObject;
-        achi.returnBtnObj = Button("ReturnBtn", elements, "Return").gameObject;
+        achi.okBtn = Button("OkBtn", achi.infoSection, "OK", achi.OkBtnClicked).gameObject;
+        achi.returnBtnObj = Button("ReturnBtn", elements, "Return", achi.ReturnBtnClicked).gameObject;
         achi.waitingText = Inactive(Text("WaitingText", canvas, "Please wait...").gameObject);
     }
 
     /// <summary>An achievement's button, whose image is grey until the achievement is unlocked.</summary>
-    private static Image AchievementImage(string name, GameObject parent, Color locked)
+    private static Image AchievementImage(string name, GameObject parent, Color locked, UnityAction handler)
     {
-        Image image = Button(name, parent).GetComponent<Image>();
+        Image image = Button(name, parent, null, handler).GetComponent<Image>();
         image.color = locked;
         return image;
     }
@@ -202,7 +203,7 @@ public static partial class Scenes
         };
         help.BackBtn = Button("BackBtn", help.uiCanvas, "<");
         help.NextBtn = Button("NextBtn", help.uiCanvas, ">");
-        Button("ReturnBtn", help.uiCanvas, "Return");
+        Button("ReturnBtn", help.uiCanvas, "Return", help.ReturnBtnClicked);
         help.pleaseWaitText = Text("PleaseWaitText", canvas, "Please wait...").gameObject;
     }
 

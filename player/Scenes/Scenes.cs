@@ -3,6 +3,7 @@
 using System;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.UI;
 
 public static partial class Scenes
@@ -43,10 +44,15 @@ public static partial class Scenes
         return t;
     }
 
-    public static Button Button(string name, GameObject parent, string label = null)
+    /// <summary>A button with its image and label; a click runs the handler, as the scene binds it.</summary>
+    public static Button Button(string name, GameObject parent, string label = null, UnityAction handler = null)
     {
         Button b = Add<Button>(name, parent);
         b.gameObject.AddComponent<Image>();
+        if (handler != null)
+        {
+            b.onClick.AddListener(handler);
+        }
         if (label != null)
         {
             Text(name + "Text", b.gameObject, label);

@@ -17,9 +17,9 @@ public static partial class Scenes
         TutorialManager tutorial = Add<TutorialManager>("TutorialManager");
         tutorial.tutorialCanvas = canvas;
         tutorial.text = Text("TutorialText", canvas);
-        tutorial.goOnBtn = Button("GoOnBtn", canvas, "Go on").gameObject;
-        tutorial.exitTutorialBtn = Button("ExitTutorialBtn", canvas, "Leave tutorial").gameObject;
-        tutorial.okBtn = Button("TutorialOkBtn", canvas, "OK").gameObject;
+        tutorial.goOnBtn = Button("GoOnBtn", canvas, "Go on", tutorial.GoOnBtnClicked).gameObject;
+        tutorial.exitTutorialBtn = Button("ExitTutorialBtn", canvas, "Leave tutorial", tutorial.LeaveTutorialBtnClicked).gameObject;
+        tutorial.okBtn = Button("TutorialOkBtn", canvas, "OK", tutorial.OkBtnClicked).gameObject;
         tutorial.optionBtn = round.optionBtn.GetComponent<Button>();
         tutorial.roundScript = round;
 
