@@ -1,5 +1,5 @@
 // The start: does the engine player's part. It registers the build list, loads scene 0 and runs
-// the typed commands from standard input until quit or the end of input.
+// the typed commands from standard input until quit or the end of input, which quits too.
 using System;
 using UnityEngine;
 
@@ -12,6 +12,11 @@ public static class Program
         while (!Engine.HasQuit && (line = Console.ReadLine()) != null)
         {
             Player.Run(line);
+        }
+        // The end of input closes the player's window, which quits the application as quit does.
+        if (!Engine.HasQuit)
+        {
+            Player.Run("quit");
         }
     }
 }

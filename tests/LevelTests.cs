@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -251,6 +253,25 @@ public class LevelTests
             Assert.Contains("text ResultMainText: Level complete", shown);
             Assert.Contains("text ResultRightColumn: Best result\\nMod : 0", shown);
             Assert.Contains("text ResultLeftColumn: Your result\\nMod : 2", shown);
+        }
+    }
+
+    [Fact]
+    public void InputThatEndsWithoutQuitQuitsAndKeepsTheProgressForTheNextRun()
+    {
+        string prefs;
+        TextReader stdin = Console.In;
+        using (GameRun game = new GameRun())
+        {
+            prefs = game.Keep();
+            Console.SetIn(new StringReader(string.Join("\n", TutorialOff.Concat(ToPreview).Append("click GoBtn").Append("wait 0.5").Concat(Walk(Up, 6, Step)))));
+            Program.Main();
+            Console.SetIn(stdin);
+            Assert.True(Engine.HasQuit);
+        }
+        using (GameRun game = new GameRun(prefs))
+        {
+            Assert.Contains("button Level2\n", game.Run(ToLevels.Append("show").ToArray()));
         }
     }
 
