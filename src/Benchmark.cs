@@ -26,7 +26,7 @@ public class Benchmark : MonoBehaviour {
 
 			long after = 0; 
 			QueryPerformanceCounter(ref after);
-			end+= after - start;
+			end= after - start;
         }
 
 		QueryPerformanceCounter(ref start);
@@ -38,7 +38,7 @@ public class Benchmark : MonoBehaviour {
 
 			long after = 0; 
 			QueryPerformanceCounter(ref after);
-			end2 += after - start;
+			end2 = after - start;
 		}
 
 		end /= times;

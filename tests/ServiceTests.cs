@@ -2,6 +2,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
@@ -248,7 +249,11 @@ public class ServiceTests
         using GameRun game = new GameRun();
         Scenes.Obj("Player", null, "Player");
         new GameObject("Benchmark").AddComponent<Benchmark>();
-        Assert.Matches(@"(?m)^\d+\n\d+$", game.Run("wait 0.02"));
+        Stopwatch frame = Stopwatch.StartNew();
+        string printed = game.Run("wait 0.02");
+        long[] figures = printed.Split('\n', StringSplitOptions.RemoveEmptyEntries).Select(long.Parse).ToArray();
+        Assert.Equal(2, figures.Length);
+        Assert.True(figures.Sum() * 1000 <= frame.Elapsed.Ticks * 100, printed);
     }
 
     [Fact]
