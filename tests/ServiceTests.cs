@@ -62,6 +62,7 @@ public class ServiceTests
         }
         Assert.Equal("Not authenticated local user", Says(Gsm.IsUserAuthenticatedDebugByLocalUserId));
         Assert.Equal("Activate button clicked", Says(Gsm.ActivateButtonClicked));
+        Assert.Equal("Not authenticated local user", Says(Gsm.IsUserAuthenticatedDebugByLocalUserId));
         Assert.Equal("Not authenticated", Says(Gsm.IsUserAuthenticatedDebug));
         Assert.Equal("After Authenticate()", Says(Gsm.Authenticate));
         Assert.Equal("Authenticated", Says(Gsm.IsUserAuthenticatedDebug));
@@ -70,6 +71,7 @@ public class ServiceTests
         Gsm.ShowLeaderboardTest();
         Assert.Equal("Log out", Says(Gsm.LogOutFromGooglePlay));
         Assert.Equal("Not authenticated", Says(Gsm.IsUserAuthenticatedDebug));
+        Assert.Equal("Not authenticated local user", Says(Gsm.IsUserAuthenticatedDebugByLocalUserId));
         Assert.Contains("sukces\nPlay Games leaderboard LEADERBOARD_ID_PLACEHOLDER: no scores reported", Log);
         Gsm.GoBackClicked();
         game.Run("wait 0.1");

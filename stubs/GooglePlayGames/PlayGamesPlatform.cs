@@ -164,10 +164,10 @@ namespace GooglePlayGames
         {
             private string name = "";
 
-            /// <summary>Empty until someone signs in, then the user's name (never "0").</summary>
+            /// <summary>"0" while nobody is signed in, as the game reads it; then the user's name.</summary>
             public string id
             {
-                get { return name; }
+                get { return authenticated ? name : "0"; }
             }
 
             public bool authenticated
