@@ -264,7 +264,8 @@ public class LevelTests
         using (GameRun game = new GameRun())
         {
             prefs = game.Keep();
-            Console.SetIn(new StringReader(string.Join("\n", TutorialOff.Concat(ToPreview).Append("click GoBtn").Append("wait 0.5").Concat(Walk(Up, 6, Step)))));
+            string[] input = TutorialOff.Concat(ToPreview).Append("click GoBtn").Append("wait 0.5").Concat(Walk(Up, 6, Step)).ToArray();
+            Console.SetIn(new StringReader(string.Join("\n", input)));
             Program.Main();
             Console.SetIn(stdin);
             Assert.True(Engine.HasQuit);
