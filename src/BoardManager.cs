@@ -42,6 +42,7 @@ public class BoardManager: MonoBehaviour
 
 	void Start()
 	{
+		_vertexLitTrans = Shader.Find("Legacy Shaders/Transparent/VertexLit");
         if (CameraManager.IfCameraHasCameraMovementScript())
 		{
 			ObjectDistChecking = Camera.main.transform;

@@ -180,6 +180,7 @@ public class ControlHandlerTutorial : ControlHandler
     private void MessageHideShare()
     {
         tutorialManager.HideTutorialTextNew();
+        SetCameraModeIconActive(CanChangeCamera);
         ShowingMessage = false;
         TutIndex++;
     }
@@ -203,7 +204,7 @@ public class ControlHandlerTutorial : ControlHandler
                 return;
             }
 
-            // Every displayed message hides the camera-mode icon again.
+            // Every displayed message hides the camera-mode icon while it is up.
             SetCameraModeIconActive(false);
             tutorialManager.ShowTutorialText(messages[TutIndex], showButtonArray[TutIndex]);
 

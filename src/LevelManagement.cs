@@ -116,8 +116,8 @@ public class LevelManagement : MonoBehaviour {
 
     public IEnumerator CheckScores()
     {
-        yield return new WaitForSeconds(0.7f);
         var roundTime = Time.time - _roundStartTime;
+        yield return new WaitForSeconds(0.7f);
         OnCheckingScores();
 
         yield return null;

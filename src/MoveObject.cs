@@ -18,11 +18,11 @@ public class MoveObject : MonoBehaviour {
 
 	IEnumerator Move () {
 		while (true) {
-			while(_rigidbody.position != _endPosition) {
+			do {
 				float step = speed * Time.deltaTime;
 				_rigidbody.position = Vector3.MoveTowards(_rigidbody.position, _endPosition, step);
 				yield return null;
-			}
+			} while(_rigidbody.position != _endPosition);
 			_changeVector = -_changeVector;
 			_endPosition = _rigidbody.position + _changeVector;
 		}

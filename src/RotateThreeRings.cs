@@ -47,9 +47,9 @@ public class RotateThreeRings : IStepperBehaviour {
 		float elapsedSinceStart = 0;
 		float startTime = Time.time;
 
-		Quaternion outNormal = Quaternion.Euler(0, 0, 0) * _transform.rotation;
-		Quaternion middleNormal = Quaternion.Euler(90, 0, 0) * _transform.rotation;
-		Quaternion innerNormal = Quaternion.Euler(0, 90, 0) * _transform.rotation;
+		Quaternion outNormal = Quaternion.Euler(0, 0, 0);
+		Quaternion middleNormal = Quaternion.Euler(90, 0, 0);
+		Quaternion innerNormal = Quaternion.Euler(0, 90, 0);
 		Quaternion outStartRot = outerRing.localRotation;
 		Quaternion midStartRot = middleRing.localRotation;
 		Quaternion inStartRot = innerRing.localRotation;

@@ -191,6 +191,7 @@ public class SavesManager
     public static void DeleteFile()
     {
         PlayerPrefs.DeleteAll();
+        SaveDataCache = null;
     }
 
 	public static void ResetAchievementUnlockData()

@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 using static GameRun;
@@ -78,6 +79,10 @@ public class HazardTests
         Assert.InRange(rising, 0.5f, 1.5f);
         game.Run("wait 3");
         Assert.InRange(platform.position.z, 0f, rising - 0.5f);
+        // One left with no distance stays put and the frames go on.
+        GameObject still = new GameObject("StillPlatform");
+        still.AddComponent<Rigidbody>();
+        Assert.True(Task.Run(() => { still.AddComponent<MoveObject>(); game.Run("wait 0.1"); }).Wait(5000));
     }
 
     [Fact]
@@ -118,6 +123,7 @@ public class HazardTests
         Assert.Equal(new[] { true, true, false }, objects.Select(go => go.activeSelf));
         Assert.Equal(1f, objects[0].GetComponent<Renderer>().material.color.a);
         Assert.Equal(0.875f, objects[1].GetComponent<Renderer>().material.color.a, 3);
+        Assert.NotNull(objects[1].GetComponent<Renderer>().material.shader);
         Assert.Same(board.bulletSharedMaterial, spikes.GetComponent<Renderer>().sharedMaterial);
         board.RemoveGameObjFromList(spikes);
         Assert.Empty(board.changeList);

@@ -170,7 +170,7 @@ public class LevelTests
         Assert.Contains("text ResultMiddleColumn: Your result\\nMod : 0\\nTime : ", shown);
         Assert.Contains("success", AudioSource.Played);
         Assert.Equal(1, SavesManager.ClearedLevelsCount());
-        Assert.True(SavesManager.GetTotalTime() > 5f);
+        Assert.InRange(SavesManager.GetTotalTime(), 4.5f, 5.4f);
         shown = game.Run("click GooglePlayBtn", "show");
         Assert.Contains("text MessageTextResults: Sign in failed", shown);
         Assert.Contains("text ResultMainText", game.Run("click OkBtn", "show"));

@@ -97,6 +97,7 @@ public class MenuTests
         Assert.All(save.MapDataList, m => Assert.Equal(0f, m.bestReportedScore));
         game.Run("call UiLevelsScript DeleteSavesClick");
         Assert.False(PlayerPrefs.HasKey("androidSteppers"));
+        Assert.Empty(SavesManager.Load().MapDataList);
         Assert.Contains("scene: 0_main", game.Run("click ReturnBtn", "wait 0.5", "show"));
     }
 

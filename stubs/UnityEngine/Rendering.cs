@@ -47,6 +47,11 @@ namespace UnityEngine
 
     public class Shader : Object
     {
+        /// <summary>A shader of that name; nothing is compiled.</summary>
+        public static Shader Find(string name)
+        {
+            return new Shader { name = name };
+        }
     }
 
     public class Material : Object
