@@ -43,7 +43,7 @@ public class CameraManager : MonoBehaviour
 	{
         _transform = transform;  
 		Instance = this;
-		adjustCameraModifier = Utils.GetTimeMultiplayer(1f);
+		adjustCameraModifier = Utils.GetTimeMultiplayer(Constants.AdjustCameraInSeconds);
 		CameraLocalPosition = _transform.localPosition;
 		
 		CameraStartingPosition = _transform.position;

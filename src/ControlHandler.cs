@@ -151,7 +151,7 @@ public class ControlHandler: MonoBehaviour
         // Set direction to directly bottom
         checkingRay.direction = _thisTrans.rotation * Vector3.down;
         // Perform raycast to find stepper
-        RaycastHit[] hits = Physics.RaycastAll(checkingRay, 0.4f);
+        RaycastHit[] hits = Physics.RaycastAll(checkingRay, Constants.RaycastForStepperDistance);
         // The ray starts 0.2 above the player along its own up axis and reaches 0.4 down, so it
         // covers +0.2 to -0.2 around the player. The first hit tagged Stepper in the returned
         // array becomes the current stepper.
@@ -264,7 +264,7 @@ public class ControlHandler: MonoBehaviour
         StopCoroutine("CheckInputsCoroutine");
         StopCheckingControls();
         GetComponent<BoxCollider>().enabled = false;
-        Invoke("StopWalkAnim", 0.7f);
+        Invoke("StopWalkAnim", Constants.MoveTimeInSeconds);
     }
 
     /// <summary>

@@ -117,7 +117,7 @@ public class LevelManagement : MonoBehaviour {
     public IEnumerator CheckScores()
     {
         var roundTime = Time.time - _roundStartTime;
-        yield return new WaitForSeconds(0.7f);
+        yield return new WaitForSeconds(Constants.MoveTimeInSeconds);
         OnCheckingScores();
 
         yield return null;

@@ -22,7 +22,7 @@ public class RotateHandler : MonoBehaviour {
 	void Awake () {
         instance = this;
 		_player = GameObject.FindGameObjectWithTag("Player");
-		rotateTimeModifier = Utils.GetTimeMultiplayer(1.2f);
+		rotateTimeModifier = Utils.GetTimeMultiplayer(Constants.RotateTimeInSeconds);
 	}
 
 	void Start () {

@@ -148,8 +148,8 @@ public class SavesManager
 	public static int GetTotalScore()
 	{
 		var saveData = Load();
-		int leveslCount = Application.levelCount - 5;
-		if (ClearedLevelsCount() != leveslCount) return -1;
+		int levelsCount = Application.levelCount - LevelManagement.NumberOfNonLevelScenes;
+		if (ClearedLevelsCount() != levelsCount) return -1;
 		try
 		{
 			int sum = 0;

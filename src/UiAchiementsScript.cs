@@ -101,7 +101,7 @@ public class UiAchiementsScript : MonoBehaviour
         // With every level cleared the total score is shown; otherwise progress is shown, e.g. 12
         // cleared of 40 gives "COMPLETED\nLEVELS\n12 / 40".
         int unlockedLevels = SavesManager.ClearedLevelsCount();
-        int totalLevels = Application.levelCount - 5;
+        int totalLevels = Application.levelCount - LevelManagement.NumberOfNonLevelScenes;
         if (unlockedLevels == totalLevels)
         {
             _totalScore = SavesManager.GetTotalScore();

@@ -44,7 +44,7 @@ public class UiLevelsScript : MonoBehaviour
         pleaseWaitText.SetActive(false);
         BackBtn.onClick.AddListener(BackBtnClicked);
         NextBtn.onClick.AddListener(NextBtnClicked);
-        int roundCount = Application.levelCount - 5;
+        int roundCount = Application.levelCount - LevelManagement.NumberOfNonLevelScenes;
         int clearedRoundCount = SavesManager.ClearedLevelsCount();
 
         if (!Constants.DebugMode)
@@ -76,7 +76,7 @@ public class UiLevelsScript : MonoBehaviour
         }
         // Opens the panel of the next level, e.g. 23 cleared gives panel 2. With every level
         // cleared, e.g. 40 of 40, this gives 4 and is stepped back to 3, the last panel.
-        actualPanel = clearedRoundCount / 10;
+        actualPanel = clearedRoundCount / buttonsPerPanel;
         if(clearedRoundCount == roundCount)
         {
             actualPanel--;

@@ -197,7 +197,7 @@ public class UiRoundScript : MonoBehaviour {
 	/// After the delay, only the middle column is filled.
 	/// </summary>
 	IEnumerator<WaitForSeconds> ShowResultScreen(){
-		yield return new WaitForSeconds(2.0f);
+		yield return new WaitForSeconds(Constants.ResultScreenShowTime);
 		AdsScript.ShowBanner();
 		resultsPanel.SetActive(true);
 		resultsScreenComponents.SetActive(true);
@@ -274,19 +274,19 @@ public class UiRoundScript : MonoBehaviour {
 
 		// Each check that returns true queues a name, so the banners appear in this fixed order.
 		if(AchievementsManager.CheckHalwayUnlock()){
-			achievementsNotifications.Add("Halfway");
+			achievementsNotifications.Add(AchievementsManager.HalfwayText);
 		}
 		
 		if(AchievementsManager.CheckFinishUnlock()){
-			achievementsNotifications.Add("Finish");
+			achievementsNotifications.Add(AchievementsManager.FinishText);
 		}
 		
 		if(AchievementsManager.CheckSpaceRulerUnlock()){
-			achievementsNotifications.Add("Space ruler");
+			achievementsNotifications.Add(AchievementsManager.ScoreText);
 		}
 		
 		if(AchievementsManager.CheckRotationMasterUnlock()){
-			achievementsNotifications.Add("Rotation master");
+			achievementsNotifications.Add(AchievementsManager.RotationMasterText);
 		}
 				
 		

@@ -45,7 +45,7 @@ public static class Utils {
 	/// Returns null if neither ray finds anything.
 	/// </summary>
 	public static Transform RaycastForStepper(Ray ray, Vector3 direction, ref IStepperBehaviour sb){
-		RaycastHit[] hit = Physics.RaycastAll(ray, 0.4f);
+		RaycastHit[] hit = Physics.RaycastAll(ray, Constants.RaycastForStepperDistance);
 		
 		for(int i = 0; i < hit.Length; i++){
 			string hitTag = hit[i].transform.gameObject.tag;
