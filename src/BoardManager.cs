@@ -22,17 +22,17 @@ public class BoardManager: MonoBehaviour
 
 	public void AddGameObjectToList(GameObject obj)
 	{
-        var TransformPlusColor = new TransformPlusColor();
-        TransformPlusColor.tran = obj.transform;
-        RendererMember ee = new RendererMember();
+        var transformPlusColor = new TransformPlusColor();
+        transformPlusColor.tran = obj.transform;
+        RendererMember rendererMember = new RendererMember();
 
-        Renderer rr = obj.GetComponentInChildren<Renderer>();
-        ee.rendererProp = rr;
-        ee.sharedMaterialProp= rr.sharedMaterial;
-        ee.materialProp = rr.material;
+        Renderer renderer = obj.GetComponentInChildren<Renderer>();
+        rendererMember.rendererProp = renderer;
+        rendererMember.sharedMaterialProp= renderer.sharedMaterial;
+        rendererMember.materialProp = renderer.material;
 
-        TransformPlusColor.renderersList.Add(ee);
-        changeList.Add(TransformPlusColor);
+        transformPlusColor.renderersList.Add(rendererMember);
+        changeList.Add(transformPlusColor);
 	}
 
     public void RemoveGameObjFromList(GameObject obj)
@@ -80,13 +80,13 @@ public class BoardManager: MonoBehaviour
 
 	void SetTransparencyAndIsActive()
 	{
-		foreach (TransformPlusColor bax in transColorList)
+		foreach (TransformPlusColor item in transColorList)
 		{
-			float dist = (ObjectDistChecking.position - bax.tran.position).sqrMagnitude;
+			float dist = (ObjectDistChecking.position - item.tran.position).sqrMagnitude;
 			if (dist <= visibleDist)
 			{
-                bax.tran.gameObject.SetActive(true);
-                foreach (RendererMember rend in bax.renderersList)
+                item.tran.gameObject.SetActive(true);
+                foreach (RendererMember rend in item.renderersList)
                 {
                     if (rend.customAlpha != 0f)
                         rend.rendererProp.material.color = new Color(rend.materialProp.color.r, rend.materialProp.color.g, rend.materialProp.color.b, rend.customAlpha);
@@ -97,7 +97,7 @@ public class BoardManager: MonoBehaviour
 			}
 			else
 			{
-                foreach (RendererMember rend in bax.renderersList)
+                foreach (RendererMember rend in item.renderersList)
                 {
                     if (rend.customAlpha != 0f)
                     {
@@ -105,44 +105,44 @@ public class BoardManager: MonoBehaviour
                         if (newAlpha > 0)
                             rend.rendererProp.material.color = new Color(rend.materialProp.color.r, rend.materialProp.color.g, rend.materialProp.color.b, newAlpha);
                         else
-                            bax.tran.gameObject.SetActive(false);
+                            item.tran.gameObject.SetActive(false);
                     }
                     else
                     {
                         var newAlpha = 1 - (dist - visibleDist) * disappearingTime;
                         if (newAlpha > 0)
                         {
-                            bax.tran.gameObject.SetActive(true);
+                            item.tran.gameObject.SetActive(true);
                             rend.rendererProp.material.shader = _vertexLitTrans;
                             rend.rendererProp.material.color = new Color(1, 1, 1, newAlpha);
                         }
                         else
                         {
-                            bax.tran.gameObject.SetActive(false);
+                            item.tran.gameObject.SetActive(false);
                         }
                     }
                 }
 			}
 		}
-		foreach (TransformPlusColor bax in changeList)
+		foreach (TransformPlusColor item in changeList)
 		{
-			float dist = (ObjectDistChecking.position - bax.tran.position).sqrMagnitude;
+			float dist = (ObjectDistChecking.position - item.tran.position).sqrMagnitude;
 			if (dist <= visibleDist)
 			{
-				bax.tran.gameObject.SetActive(true);
-                foreach (RendererMember rend in bax.renderersList)
+				item.tran.gameObject.SetActive(true);
+                foreach (RendererMember rend in item.renderersList)
                 {
                     rend.rendererProp.sharedMaterial = bulletSharedMaterial;
                 }
 			}
 			else
 			{
-                foreach (RendererMember rend in bax.renderersList)
+                foreach (RendererMember rend in item.renderersList)
                 {
                     var newAlpha = 1 - (dist - visibleDist) * disappearingTime;
                     if (newAlpha > 0)
                     {
-                        bax.tran.gameObject.SetActive(true);
+                        item.tran.gameObject.SetActive(true);
                         rend.rendererProp.material.shader = _vertexLitTrans;
                         rend.rendererProp.material.color = new Color(1, 1, 1, newAlpha);
                     }
@@ -153,28 +153,28 @@ public class BoardManager: MonoBehaviour
 
     void SetIsActive()
 	{
-		foreach (TransformPlusColor bax in transColorList)
+		foreach (TransformPlusColor item in transColorList)
 		{
-			float dist = (ObjectDistChecking.position - bax.tran.position).sqrMagnitude;
+			float dist = (ObjectDistChecking.position - item.tran.position).sqrMagnitude;
 			if (dist <= visibleDist)
 			{
-				bax.tran.gameObject.SetActive(true);
+				item.tran.gameObject.SetActive(true);
 			}
 			else
 			{
-				bax.tran.gameObject.SetActive(false);
+				item.tran.gameObject.SetActive(false);
 			}
 		}
-		foreach (TransformPlusColor bax in changeList)
+		foreach (TransformPlusColor item in changeList)
 		{
-			float dist = (ObjectDistChecking.position - bax.tran.position).sqrMagnitude;
+			float dist = (ObjectDistChecking.position - item.tran.position).sqrMagnitude;
 			if (dist <= visibleDist)
 			{
-				bax.renderersList[0].rendererProp.enabled = true;
+				item.renderersList[0].rendererProp.enabled = true;
 			}
 			else
 			{
-				bax.renderersList[0].rendererProp.enabled = false;
+				item.renderersList[0].rendererProp.enabled = false;
 			}
 		}
 	}

@@ -49,14 +49,14 @@ public class CameraManager : MonoBehaviour
 		CameraStartingPosition = _transform.position;
 		CameraStartingRotation = _transform.rotation.eulerAngles;
 
-        var tmp = GameObject.FindGameObjectWithTag("LevelSpecific");
-        if (tmp != null)
+        var levelSpecific = GameObject.FindGameObjectWithTag("LevelSpecific");
+        if (levelSpecific != null)
         {
-            var tmp2 = tmp.GetComponent<CameraMovementManager>();
-            if (tmp2 != null)
+            var cameraMovementManager = levelSpecific.GetComponent<CameraMovementManager>();
+            if (cameraMovementManager != null)
             {
                 CameraHasCameraMovementScript = true;
-                CameraMovementManagerScript = tmp2;
+                CameraMovementManagerScript = cameraMovementManager;
             }
         }
 	}

@@ -120,8 +120,8 @@ public class GoogleServiceManager
         else
         {
             string textToCheck = www.text.Substring(0, Math.Min(80, www.text.Length));
-            bool succes = textToCheck.Contains("schema.org/WebPage");
-            action(succes);
+            bool success = textToCheck.Contains("schema.org/WebPage");
+            action(success);
         }
     }
 

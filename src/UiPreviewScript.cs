@@ -103,10 +103,10 @@ public class UiPreviewScript : MonoBehaviour {
             {
                 if (SavesManager.IfBetterScoreThanReported(_roundScore, RoundName) && _roundScore != -1)
                 {
-                    string lifeBoardid;
-                    if (Constants.RoundNameForLeaderboard.TryGetValue(RoundName, out lifeBoardid))
+                    string leaderboardId;
+                    if (Constants.RoundNameForLeaderboard.TryGetValue(RoundName, out leaderboardId))
                     {
-                        GoogleServiceManager.Instance.PostScore(_roundScore, lifeBoardid, RoundName);
+                        GoogleServiceManager.Instance.PostScore(_roundScore, leaderboardId, RoundName);
                     }
                 }
             }
@@ -182,10 +182,10 @@ public class UiPreviewScript : MonoBehaviour {
     {
         MenuAudioSource.Instance.PlayButtonClicked();
 
-        string lifeBoardid;
-        if (Constants.RoundNameForLeaderboard.TryGetValue(RoundName, out lifeBoardid))
+        string leaderboardId;
+        if (Constants.RoundNameForLeaderboard.TryGetValue(RoundName, out leaderboardId))
         {
-            ((PlayGamesPlatform)Social.Active).ShowLeaderboardUI(lifeBoardid); 
+            ((PlayGamesPlatform)Social.Active).ShowLeaderboardUI(leaderboardId); 
         }
     }
 

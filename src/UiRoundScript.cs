@@ -369,9 +369,9 @@ public class UiRoundScript : MonoBehaviour {
 			
 			int newScoreVal = LevelManagement.Instance.CurrentLevelBestScore;
 			if(SavesManager.IfBetterScoreThanReported(newScoreVal, LevelManagement.Instance.CurrentLevelName)){
-				string roundName = null;
-				if(Constants.RoundNameForLeaderboard.TryGetValue(LevelManagement.Instance.CurrentLevelName, out roundName)){
-					GoogleServiceManager.Instance.PostScore(newScoreVal, roundName, LevelManagement.Instance.CurrentLevelName);
+				string leaderboardId = null;
+				if(Constants.RoundNameForLeaderboard.TryGetValue(LevelManagement.Instance.CurrentLevelName, out leaderboardId)){
+					GoogleServiceManager.Instance.PostScore(newScoreVal, leaderboardId, LevelManagement.Instance.CurrentLevelName);
 				}
 			}
 			googlePlayBtn.SetActive(false);
@@ -515,9 +515,9 @@ public class UiRoundScript : MonoBehaviour {
 	/// </summary>
 	public void LeaderboardBtnClicked(){
 		AudioManager.Instance.PlayButtonClicked();
-		string roundName = null;
-		if(Constants.RoundNameForLeaderboard.TryGetValue(LevelManagement.Instance.CurrentLevelName, out roundName)){
-			GoogleServiceManager.Instance.ShowLeaderboard(roundName);
+		string leaderboardId = null;
+		if(Constants.RoundNameForLeaderboard.TryGetValue(LevelManagement.Instance.CurrentLevelName, out leaderboardId)){
+			GoogleServiceManager.Instance.ShowLeaderboard(leaderboardId);
 		}
 	}
 	
