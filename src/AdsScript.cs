@@ -68,9 +68,6 @@ public class AdsScript : MonoBehaviour
 		{
 			Instance._bannerView.Show();
 		}
-		else
-		{
-		}
 	}
 
 	public static void HideBanner()

@@ -18,9 +18,6 @@ public class Benchmark : MonoBehaviour {
 
 		for (int i = 0; i < times; i++)
         {
-			long temp = 1;
-			int number = 10;
-
 			GameObject player = GameObject.FindGameObjectWithTag("Player");
             ControlHandler controlHandlerScript = player.GetComponent<ControlHandler>();
 
@@ -32,7 +29,6 @@ public class Benchmark : MonoBehaviour {
 		QueryPerformanceCounter(ref start);
 
 		for (int j = 0; j < times; j++){
-			int number = 10;
 			GameObject player = GameObject.Find("Player");
             ControlHandler controlHandlerScript = player.GetComponent<ControlHandler>();
 

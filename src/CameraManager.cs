@@ -67,15 +67,13 @@ public class CameraManager : MonoBehaviour
 
         // CAMERA POSITION:
 
-        var RotateCameraLeftRight = new GameObject();
-        RotateCameraLeftRight.transform.position = ControlHandler.Instance.PlayerTrans.position;
-        rotateCameraLeftRight = RotateCameraLeftRight;
+        rotateCameraLeftRight = new GameObject();
+        rotateCameraLeftRight.transform.position = ControlHandler.Instance.PlayerTrans.position;
         rotateCameraLeftRight.name = "rotateCameraLeftRight"; // Tak dla informacji, nie bede raczej usuwal tego z unity hierarchy.
 
-        var RotateCameraUpDown = new GameObject();
-        rotateCameraUpDown = RotateCameraUpDown;
+        rotateCameraUpDown = new GameObject();
         rotateCameraUpDown.name = "rotateCameraUpDown";
-        rotateCameraUpDown.transform.parent = RotateCameraLeftRight.transform;
+        rotateCameraUpDown.transform.parent = rotateCameraLeftRight.transform;
     }
 
 	public void StartAdjust()
@@ -234,11 +232,11 @@ public class CameraManager : MonoBehaviour
                 else
                     scrollWheelVal = +5f;
 
-                var target = _transform.transform.localPosition + (rotateCameraUpDownLocalRotation * new Vector3(0, scrollWheelVal, scrollWheelVal * cameraPositionYZRation) * Time.deltaTime);
+                var target = _transform.localPosition + (rotateCameraUpDownLocalRotation * new Vector3(0, scrollWheelVal, scrollWheelVal * cameraPositionYZRation) * Time.deltaTime);
                 var targetMag = Vector3.Distance(target, Vector3.zero);
-                var distNow = Vector3.Distance(_transform.transform.localPosition, Vector3.zero);
+                var distNow = Vector3.Distance(_transform.localPosition, Vector3.zero);
                 if ((targetMag > 1 || targetMag > distNow) && (targetMag < 9 || targetMag < distNow))
-                    _transform.transform.localPosition = target;
+                    _transform.localPosition = target;
 
                 //w dobra strone,   i  max zoom in  / max zoom out
             }

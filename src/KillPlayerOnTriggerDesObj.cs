@@ -20,18 +20,15 @@ public class KillPlayerOnTriggerDesObj : MonoBehaviour, IScaleDissaperable {
 	public void StartDissapearingCoroutine () {
 		_collider.enabled = false;
 		_renderer.enabled = false;
-		Transform _transform = this.transform;
-		Detonator dTemp = LevelManagement.Instance.Detonator.GetComponent<Detonator>();
 		Vector3 pos = this.transform.position + this.transform.rotation * Quaternion.Euler(new Vector3(90, 0, 0)) * new Vector3(0, 0.4f, 0);
-		Quaternion rot = this.transform.rotation * Quaternion.Euler(new Vector3(90, 0, 0));
 		GameObject exp = (GameObject)Instantiate(LevelManagement.Instance.Detonator, pos, this.transform.rotation);
-		dTemp = (Detonator)exp.GetComponent("Detonator");
+		Detonator dTemp = (Detonator)exp.GetComponent("Detonator");
         dTemp.detail = 0.5f;
         dTemp.size = 2;
 
         dTemp.forceAndVelocity = new Vector3(50, 50, 50);
         Destroy(exp, 5);
-		float distToPlayer = Vector3.Distance(_transform.position, ControlHandler.Instance.PlayerTrans.position);
+		float distToPlayer = Vector3.Distance(transform.position, ControlHandler.Instance.PlayerTrans.position);
 		GetComponent<AudioSource>().clip = AudioManager.Instance.GetOneOfMineExplodeClip(distToPlayer);
 		GetComponent<AudioSource>().Play();
 		Destroy(this.gameObject, 2);
@@ -41,20 +38,17 @@ public class KillPlayerOnTriggerDesObj : MonoBehaviour, IScaleDissaperable {
 
     public IEnumerator DissapearUsingScale() {
         _collider.enabled = false;
-		Transform _transform = this.transform;
-		Detonator dTemp = LevelManagement.Instance.Detonator.GetComponent<Detonator>();
-		float offsetSize = dTemp.size / 3;
 		Vector3 pos = this.transform.position + this.transform.rotation * Quaternion.Euler(new Vector3(90, 0, 0)) * new Vector3(0, 0.4f, 0);
         Quaternion rot = this.transform.rotation * Quaternion.Euler(new Vector3(90, 0, 0));
         print(rot.eulerAngles);
         print(pos);
 		GameObject exp = (GameObject)Instantiate(LevelManagement.Instance.Detonator, pos, this.transform.rotation);
-		dTemp = (Detonator)exp.GetComponent("Detonator");
+		Detonator dTemp = (Detonator)exp.GetComponent("Detonator");
         dTemp.detail = 1;
         dTemp.size = 2;
         dTemp.autoCreateForce = true;
         Destroy(exp, 5);
-		float distToPlayer = Vector3.Distance(_transform.position, ControlHandler.Instance.PlayerTrans.position);
+		float distToPlayer = Vector3.Distance(transform.position, ControlHandler.Instance.PlayerTrans.position);
 		GetComponent<AudioSource>().clip = AudioManager.Instance.GetOneOfMineExplodeClip(distToPlayer);
 		GetComponent<AudioSource>().Play();
         Destroy(this.gameObject);

@@ -100,7 +100,7 @@ public class LevelManagement : MonoBehaviour {
         var playerRot = _player.transform.rotation;
 
         
-        var deadEffectObject = (GameObject)Instantiate(DeadEffect, playerPos + playerRot * new Vector3(0, 0.22f, 0), Quaternion.identity);
+        Instantiate(DeadEffect, playerPos + playerRot * new Vector3(0, 0.22f, 0), Quaternion.identity);
         
         var roundTime = Time.time - _roundStartTime;
         NewMapData = new MapData() {time = roundTime, modifications = ControlHandler.Instance.ModificationsCounter};

@@ -59,7 +59,7 @@ public class NormalMove : AbstractMoveControl
         if (noBarrier)
 		{
 					// Merge direction of middle of stepper and rayFromCenter
-				Vector3 rayStart = ch.StepperTrans.transform.position;
+				Vector3 rayStart = ch.StepperTrans.position;
 				// Transform direction to local position of camera (because direciton can only be relative)
 				rayStart = rayStart + ch.PlayerTrans.rotation * rayDirection;
 							

@@ -9,7 +9,7 @@ public class PlayerPrefsManager : MonoBehaviour {
     }
 
     public static bool GetBool (string name) {
-        return PlayerPrefs.GetInt(name) == 1 ? true : false;
+        return PlayerPrefs.GetInt(name) == 1;
     }
 
     public static bool GetBool (string name, bool defaultValue) {

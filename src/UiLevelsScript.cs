@@ -131,7 +131,7 @@ public class UiLevelsScript : MonoBehaviour
             {
                 foreach (Image image in images)
                 {
-                    image.color = new Color(colorValue, colorValue, colorValue); ;
+                    image.color = new Color(colorValue, colorValue, colorValue);
                 }
                 colorValue -= 0.4f * Time.deltaTime;
                 yield return null;
@@ -141,7 +141,7 @@ public class UiLevelsScript : MonoBehaviour
             {
                 foreach (Image image in images)
                 {
-                    image.color = new Color(colorValue, colorValue, colorValue); ;
+                    image.color = new Color(colorValue, colorValue, colorValue);
                 }
                 colorValue += 0.4f * Time.deltaTime;
                 yield return null;

@@ -45,7 +45,7 @@ public class UiRoundScript : MonoBehaviour {
 	public GameObject internetConnectionSection;
 	public Text internetConnectionText;
 	public GameObject cameraModeObj;
-	public UnityEngine.UI.Button cameraModeBtn;
+	public Button cameraModeBtn;
 	public Image cameraModeImg;
 	public Sprite cameraModeOn;
 	public Sprite cameraModeOff;
