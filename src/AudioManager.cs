@@ -165,8 +165,8 @@ public class AudioManager : MonoBehaviour
 
     public static void TurnOnSounds(bool turnOn)
     {
-        var volumeChange = turnOn ? 1 : 0;
-        AudioListener.volume = volumeChange;
+        var volume = turnOn ? 1 : 0;
+        AudioListener.volume = volume;
     }
 
     #region button clicked

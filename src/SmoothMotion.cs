@@ -12,32 +12,32 @@ public class SmoothMotion : MonoBehaviour {
 	}
 
 	System.Collections.IEnumerator Move(){
-		Vector3 _changeVector = new Vector3(0, 0.01f, 0);
-		Vector3 _endPosition = outerRing.localPosition + _changeVector;
-		Vector3 _endPositionInner = innerRing.localPosition - _changeVector;
+		Vector3 changeVector = new Vector3(0, 0.01f, 0);
+		Vector3 endPosition = outerRing.localPosition + changeVector;
+		Vector3 endPositionInner = innerRing.localPosition - changeVector;
 
 		yield return new WaitForSeconds(UnityEngine.Random.Range(0f,2f));
 
-		while(outerRing.localPosition != _endPosition){
+		while(outerRing.localPosition != endPosition){
 			float step = speed * Time.deltaTime;
-			outerRing.localPosition = Vector3.MoveTowards(outerRing.localPosition, _endPosition, step); 
-			innerRing.localPosition = Vector3.MoveTowards(innerRing.localPosition, _endPositionInner, step);
+			outerRing.localPosition = Vector3.MoveTowards(outerRing.localPosition, endPosition, step); 
+			innerRing.localPosition = Vector3.MoveTowards(innerRing.localPosition, endPositionInner, step);
 			yield return null;
 		}
 
 		yield return null;
-		_changeVector = 2*-_changeVector;
+		changeVector = 2*-changeVector;
 		while(true){
-			_endPosition = outerRing.localPosition + _changeVector;
-			_endPositionInner = innerRing.localPosition - _changeVector;
-			while(outerRing.localPosition != _endPosition){
+			endPosition = outerRing.localPosition + changeVector;
+			endPositionInner = innerRing.localPosition - changeVector;
+			while(outerRing.localPosition != endPosition){
 				float step = speed * Time.deltaTime;
-				outerRing.localPosition = Vector3.MoveTowards(outerRing.localPosition, _endPosition, step); 
-				innerRing.localPosition = Vector3.MoveTowards(innerRing.localPosition, _endPositionInner, step);
+				outerRing.localPosition = Vector3.MoveTowards(outerRing.localPosition, endPosition, step); 
+				innerRing.localPosition = Vector3.MoveTowards(innerRing.localPosition, endPositionInner, step);
 				yield return null;
 			}
 			yield return null;
-			_changeVector = -_changeVector;
+			changeVector = -changeVector;
 		}
 	}
 
