@@ -1,4 +1,4 @@
-// J26-J33: Google Play, ads, the web build and the utility components, run as their callers do.
+// Google Play, ads, the web build and the utility components, run as their callers do.
 using System;
 using System.Collections;
 using System.Collections.Generic;

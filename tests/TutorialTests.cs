@@ -1,4 +1,4 @@
-// J23 (level 1.1's tutorial) and J24 (achievements), played from the menus as a person would.
+// Level 1.1's tutorial and the achievements, played from the menus as a person would.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
