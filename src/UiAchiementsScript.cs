@@ -187,12 +187,12 @@ public class UiAchiementsScript : MonoBehaviour
         // Only unlocked images are changed; locked ones keep the colour set on the component.
         if (AchievementsManager.IfUnlock(idAchi))
         {
-            Color unsetColor = new Color();
-            unsetColor.a = 255;
-            unsetColor.b = 255;
-            unsetColor.g = 255;
-            unsetColor.r = 255;
-            achiImage.color = unsetColor;
+            Color unlockedColor = new Color();
+            unlockedColor.a = 255;
+            unlockedColor.b = 255;
+            unlockedColor.g = 255;
+            unlockedColor.r = 255;
+            achiImage.color = unlockedColor;
         }
     }
     
